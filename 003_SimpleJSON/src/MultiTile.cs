@@ -1,0 +1,6 @@
+/// <summary>
+/// A tileset's auto-correct multi-tile; nothing reads its contents.
+/// </summary>
+[System.Serializable]
+public class MultiTile {
+}
