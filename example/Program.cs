@@ -21,7 +21,7 @@ public static class Program
 		string shown = "";
 		foreach (string screen in new[] { "MainMenu", "LevelSelection", "LoadingScreen", "OptionsScreen", "HighscoreScreen", "CharacterSelection", "PauseScreen", "EndScreen" }) {
 			GameObject g = GameObject.Find(screen);
-			if (g != null && g.transform.position.z <= 500) shown += screen + " ";
+			if (g != null && g.transform.position.z <= 500 && g.transform.position.y > -10000) shown += screen + " ";
 		}
 		return shown;
 	}

@@ -119,10 +119,11 @@ public static class Scenes
 			buttons[i] = Obj(i == 4 ? "PauseButton" : "TouchButton" + i, hud.transform, Vector3.zero, typeof(Sprite), typeof(BoxCollider), typeof(HUD_Element), i == 4 ? typeof(PauseButton) : typeof(TouchButton)).transform;
 			HUD_Element e = buttons[i].GetComponent<HUD_Element>();
 			e.HUDCamera = hud.transform;
+			e.center = false;
 			e.bottomLeft = i < 2;
 			e.bottomRight = i == 2 || i == 3;
 			e.topRight = i == 4;
-			e.xOffset = i == 1 || i == 3 ? 0.5f : 0;
+			e.xOffset = i == 1 ? 0.5f : i == 3 ? -0.5f : 0;
 		}
 		player.touchBtnLeft = buttons[0];
 		player.touchBtnRight = buttons[1];
@@ -134,7 +135,7 @@ public static class Scenes
 		PauseScreen pause = Fill(Obj("PauseScreen", null, new Vector3(0, 0, 600)).AddComponent<PauseScreen>());
 		Obj("ResumeButton", pause.transform, new Vector3(0, 0, -11), typeof(ResumeButton), typeof(Sprite));
 		Obj("BackToMainMenu", pause.transform, new Vector3(0, -300, -11), typeof(BackToMainMenu), typeof(Sprite));
-		GameObject end = Obj("EndScreen", null, new Vector3(0, 0, 600), typeof(EndScreen));
+		GameObject end = Obj("EndScreen", null, new Vector3(0, -20000, 600), typeof(EndScreen));
 		Obj("PlayNextLevelButton", end.transform, new Vector3(200, 0, -11), typeof(PlayNextLevelButton), typeof(Sprite));
 		Obj("BackToMainMenu", end.transform, new Vector3(-200, 0, -11), typeof(BackToMainMenu), typeof(Sprite));
 		Loading();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 /// <summary>
@@ -15,9 +17,19 @@ public static class Play
 			PlayerPrefs.path = Path.GetTempFileName();
 		}
 		PlayerPrefs.Reload();
+		// The game's and plug-ins' statics are cleared and their initializers run again (a static
+		// constructor cannot be invoked twice through reflection here).
 		foreach (Type a in new[] { typeof(MainMenu), typeof(AdMob) })
-			foreach (Type t in a.Assembly.GetTypes())
-				if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+			foreach (Type t in a.Assembly.GetTypes()) {
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+				if (t.TypeInitializer == null) continue;
+				DynamicMethod m = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+				m.GetILGenerator().Emit(OpCodes.Call, t.TypeInitializer);
+				m.GetILGenerator().Emit(OpCodes.Ret);
+				m.Invoke(null, null);
+			}
 		Scenes.Register();
 	}
 

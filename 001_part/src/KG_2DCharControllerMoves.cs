@@ -13,7 +13,10 @@ public void PowerUpMode(int mode){
 	powerUpMode = mode;
 	SpriteSheet[] sheets = {normalSpritesheet, coconutSpritesheet, leafSpritesheet, shieldSpritesheet, bubbleSpritesheet, bootsSpritesheet};
 	GetComponentInChildren<Sprite>().SetSpriteSheet(sheets[mode]);
-	GetComponent<KG_JJ_PlayerAnimationsHandler>().sheetChange = true;
+	KG_JJ_PlayerAnimationsHandler anims = GetComponent<KG_JJ_PlayerAnimationsHandler>();
+	anims.sheetChange = true;
+	// The glide's and the bubble's special animation end with their mode (BubbleMode sets it again).
+	anims.action2 = anims.action3 = false;
 	KG_JJ_PowerUpHandler handler = GetComponent<KG_JJ_PowerUpHandler>();
 	if(mode == 3)
 		StartCoroutine(handler.Invulnerable());
@@ -85,8 +88,9 @@ public virtual void FixedUpdate(){
 	if(!moveJump)
 		jumpPressed = false;
 
+	// At once, so a jump pad's launch leaves the pad's depth before its ray can catch the player again.
 	if(p.z != zAim)
-		transform.position = p + new Vector3(0, 0, Mathf.Clamp(zAim - p.z, -10 * Time.deltaTime, 10 * Time.deltaTime));
+		transform.position = new Vector3(p.x, p.y, zAim);
 
 	KG_JJ_PowerUpHandler handler = GetComponent<KG_JJ_PowerUpHandler>();
 	if(use && !usePressed && powerUpMode == 1)
@@ -115,6 +119,8 @@ protected void Die(){
 private IEnumerator RespawnLater(){
 	yield return new WaitForSeconds(1.5f);
 	Respawn();
+	// The sheet is the normal one since Die, so the respawn animation follows, not idle.
+	GetComponent<KG_JJ_PlayerAnimationsHandler>().sheetChange = false;
 }
 
 }

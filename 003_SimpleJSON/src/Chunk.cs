@@ -26,7 +26,7 @@ public class Chunk {
 	// Bottom left front of tile i of GetChunkTiles: rows count down from the chunk's top.
 	Vector3 Corner (int i) {
 		Tilemap map = layer.tilemap;
-		return new Vector3((x * map.chunkWidth + i % map.chunkWidth) * map.tileSize.x, (layer.mapHeight - y * map.chunkHeight - i / map.chunkWidth) * map.tileSize.y, layer.offsetZ);
+		return new Vector3((x * map.chunkWidth + i % map.chunkWidth) * map.tileSize.x, (layer.mapHeight - 1 - y * map.chunkHeight - i / map.chunkWidth) * map.tileSize.y, layer.offsetZ);
 	}
 
 	static Mesh Build (List<Vector3> v, List<int> t) {
@@ -48,10 +48,11 @@ public class Chunk {
 			Tile tile = tiles[ids[i] - 1];
 			foreach (int k in quad) t.Add(v.Count + k);
 			for (int c = 0; c < 4; c++) v.Add(Corner(i) + new Vector3((c & 1) * map.tileSize.x, (c >> 1) * map.tileSize.y));
-			uv.Add(tile.getUV12());
-			uv.Add(tile.getUV22());
+			// getY1 is the tile's lower v, so UV11/UV21 go on the bottom corners: the tile shows upright.
 			uv.Add(tile.getUV11());
 			uv.Add(tile.getUV21());
+			uv.Add(tile.getUV12());
+			uv.Add(tile.getUV22());
 		}
 		mesh = Build(v, t);
 		mesh.uv = uv.ToArray();

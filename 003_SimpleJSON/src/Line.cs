@@ -227,7 +227,7 @@ public class Line : MonoBehaviour {
             phase = 0;
         }
         int linePhase = Mathf.FloorToInt(phase);
-        if (phase < linePoints.Count)
+        if (phase < linePoints.Count - 1)
         {
             int sub_index_min = indices[linePhase];
             int sub_index_max = indices[linePhase + 1];
@@ -250,7 +250,7 @@ public class Line : MonoBehaviour {
 	        return 0;
 	    }
 	    int linePhase = Mathf.FloorToInt(phase);
-	    if (linePhase >= linePoints.Count)
+	    if (linePhase >= linePoints.Count - 1)
 	    {
 	        return Length;
 	    }

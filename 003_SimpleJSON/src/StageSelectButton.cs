@@ -13,6 +13,7 @@ public class StageSelectButton : Button
 	{
 		// A stage counts as unlocked when its first level, index (stage-1)*4+1, is. Stage 2 checks
 		// index 5.
+		SaveManager.Init();
 		renderer.sharedMaterial = SaveManager.levelUnlocked[(stage - 1)*4 + 1] ? on : off;
 	}
 

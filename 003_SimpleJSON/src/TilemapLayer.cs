@@ -165,8 +165,8 @@ public class TilemapLayer : MonoBehaviour {
 	public int[] GetChunkTiles (int x, int y) {
 		int left = x * tilemap.chunkWidth;
 		// Chunk rows are counted down from the top of the map, so chunk y = 0 starts at row
-		// mapHeight and tile yy reads row top - yy.
-		int top = mapHeight - y * tilemap.chunkHeight; // for clarity
+		// mapHeight - 1 and tile yy reads row top - yy.
+		int top = mapHeight - 1 - y * tilemap.chunkHeight; // for clarity
 		int right = left + tilemap.chunkWidth; // for clarity
 		int bottom = top - tilemap.chunkHeight; // for clarity
 		int[] tileList = new int[(tilemap.chunkWidth) * (tilemap.chunkHeight)];
@@ -179,7 +179,7 @@ public class TilemapLayer : MonoBehaviour {
 	}
 	public bool[] GetChunkNoCollider (int x, int y) {
 		int left = x * tilemap.chunkWidth;
-		int top = mapHeight - y * tilemap.chunkHeight; // for clarity
+		int top = mapHeight - 1 - y * tilemap.chunkHeight; // for clarity
 		int right = left + tilemap.chunkWidth; // for clarity
 		int bottom = top - tilemap.chunkHeight; // for clarity
 		bool[] tileList = new bool[(tilemap.chunkWidth) * (tilemap.chunkHeight)];

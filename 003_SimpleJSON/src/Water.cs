@@ -115,7 +115,7 @@ public class Water : MonoBehaviour {
 			wavePoints[i].y *= relaxing;
 		}
 		
-		for( int i=1;i<wavePoints.Length-1;i++){
+		for( int i=0;i<wavePoints.Length-1;i++){
 			vectors[i*4] = new Vector3(width*(i/(float)xPoints), height + wavePoints[i].y );
 			vectors[i*4+1] = new Vector3(width*((i+1)/(float)xPoints), height + wavePoints[i+1].y );
 		}

@@ -109,7 +109,7 @@ namespace UnityEngine
 			Step(Mathf.CeilToInt(seconds / Time.fixedDeltaTime - 0.001f));
 		}
 
-		/// <summary>An editor update: Update of [ExecuteInEditMode] scripts with isPlaying false.</summary>
+		/// <summary>An editor update: Update, then LateUpdate, of [ExecuteInEditMode] scripts with isPlaying false.</summary>
 		public static void EditStep()
 		{
 			Application.isPlaying = false;
@@ -121,6 +121,8 @@ namespace UnityEngine
 					}
 					if (Runs(b)) Send(b, "Update");
 				}
+				foreach (MonoBehaviour b in Live().Where(b => b.started && b.GetType().IsDefined(typeof(ExecuteInEditMode), true)))
+					if (Runs(b)) Send(b, "LateUpdate");
 			} finally {
 				Application.isPlaying = true;
 			}
