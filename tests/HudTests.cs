@@ -13,7 +13,6 @@ public class HudTests
 
 	static CharController Level()
 	{
-		SaveManager.bigControls = SaveManager.soundMuted = false;	// as at launch: NewRun leaves the game's statics as they were
 		Play.Start(1);
 		Program.Click(GameObject.Find("Character1").GetComponent<Sprite>());
 		hud = GameObject.Find("_HUD").transform;
@@ -88,8 +87,6 @@ public class HudTests
 		Assert.True(player == null);
 		Assert.NotNull(GameObject.Find("#Player"));
 		Assert.Empty(Engine.errors);
-		SaveManager.bigControls = false;
-		SaveManager.musicEnabled = true;
 	}
 
 	[Fact]

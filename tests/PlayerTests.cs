@@ -10,7 +10,6 @@ public class PlayerTests
 {
 	static CharController Level()
 	{
-		SaveManager.bigControls = SaveManager.soundMuted = false;	// as at launch: NewRun leaves the game's statics as they were
 		Play.Start(1);
 		Program.Click(GameObject.Find("Character1").GetComponent<Sprite>());
 		return GameObject.Find("#Player").GetComponent<CharController>();
@@ -197,7 +196,6 @@ public class PlayerTests
 		Assert.Equal(3, counter.coins);	// the infinite one again
 		Assert.NotNull(endless);
 		Assert.Empty(Engine.errors);
-		SaveManager.soundMuted = false;
 	}
 
 	[Fact]
