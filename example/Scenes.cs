@@ -129,7 +129,7 @@ public static class Scenes
 		player.touchBtnRight = buttons[1];
 		player.touchBtnJump = player.GetComponent<KG_JJ_PowerUpHandler>().touchBtnJump = buttons[2];
 		player.touchBtnSpecial = buttons[3];
-		CharacterSelection selection = Fill(Obj("CharacterSelection", null, new Vector3(0, 0, 600)).AddComponent<CharacterSelection>());
+		CharacterSelection selection = Fill(Obj("CharacterSelection", null, new Vector3(0, 0, 600)).AddComponent<CharacterSelection>(), n => n == "backButton" ? typeof(BackToMainMenu) : null);
 		for (int c = 1; c <= 2; c++)
 			Obj("Character" + c, selection.transform, new Vector3(c * 400 - 600, 0, -11), typeof(CharacterSelectionButton), typeof(Sprite)).GetComponent<CharacterSelectionButton>().character = c;
 		PauseScreen pause = Fill(Obj("PauseScreen", null, new Vector3(0, 0, 600)).AddComponent<PauseScreen>());

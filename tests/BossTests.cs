@@ -50,7 +50,9 @@ public class BossTests
 	{
 		GameObject d = Obj("DeathZone", boss, top, typeof(MeshFilter), typeof(MeshCollider), typeof(EnemyDeathZone));
 		d.layer = 2;
-		d.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -size / 2, size / 2 } };
+		Vector3[] corners = new Vector3[8];
+		for (int c = 0; c < 8; c++) corners[c] = Vector3.Scale(size, new Vector3((c & 1) - 0.5f, (c >> 1 & 1) - 0.5f, (c >> 2) - 0.5f));
+		d.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = corners, triangles = new[] { 0, 2, 1, 2, 3, 1, 4, 5, 6, 6, 5, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7 } };
 		if (size.x > 1.5f)
 			Box("DamageZone", boss, top - new Vector3(0, size.y / 2 + 0.8f, 0), new Vector3(size.x, 1.4f, 2), true).gameObject.AddComponent<KG_JJ_DamageZone>();
 		return d.GetComponent<MeshCollider>();

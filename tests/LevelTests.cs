@@ -48,6 +48,17 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void TheBackButtonOfTheLevelsSelectionReturnsToTheMap()
+	{
+		StartLevel();
+		Program.Click(CharacterSelection.instance.backButton);
+		Engine.StepSeconds(0.5f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("LevelSelection ", Program.Shown());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void ACutsceneBeginningFollowsThePickAndAClickEndsIt()
 	{
 		StartLevel("CutsceneBeginning");
@@ -110,6 +121,40 @@ public class LevelTests
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(100, CharacterSelection.instance.transform.position.z);
 		Assert.Empty(Engine.errors);
+	}
+
+	/// <summary>The player walks into an end cannon at the end of the floor: the level ends and the
+	/// map shows the next level unlocked, and it opens.</summary>
+	[Fact]
+	public void WalkingIntoTheEndCannonEndsTheLevelAndTheMapOpensTheNextLevel()
+	{
+		StartLevel();
+		Click("Character1");
+		GameObject arrow = null;
+		Engine.Build(() => {
+			GameObject cannon = Scenes.Obj("EndCannon", null, new Vector3(48, 1, 0), typeof(BoxCollider), typeof(EndCannonController));
+			cannon.GetComponent<BoxCollider>().isTrigger = true;
+			arrow = Scenes.Obj("Arrow", cannon.transform, Vector3.zero, typeof(arrowKill));
+		});
+		Input.SetKey(KeyCode.RightArrow, true);
+		Assert.True(ZoneTests.StepUntil(() => arrow == null, 300));
+		Input.SetKey(KeyCode.RightArrow, false);
+		Engine.StepSeconds(2.1f);
+		Assert.Equal("EndScreen ", Program.Shown());
+		Program.Click(EndScreen.instance.transform.Find("BackToMainMenu").GetComponent<Sprite>());
+		Engine.StepSeconds(0.5f);
+		Assert.Equal("LevelSelection ", Program.Shown());
+		Click("stage1");
+		Engine.StepSeconds(0.6f);
+		LevelSelectButton level2 = GameObject.Find("stage1_2").GetComponent<LevelSelectButton>();
+		Assert.Same(level2.on, level2.renderer.sharedMaterial);
+		Click("stage1_2");
+		Engine.StepSeconds(5.5f);
+		Assert.Equal("Level2", Application.loadedLevelName);
+		Assert.Empty(Engine.errors);
+		Play.NewRun(true);
+		SaveManager.Init();
+		Assert.True(SaveManager.levelUnlocked[2]);
 	}
 
 	[Fact]

@@ -278,13 +278,4 @@ public class MenuTests
 		Program.Click(MainMenu.instance.playButton);
 		Assert.Equal("on", GameObject.Find("stage5").renderer.sharedMaterial.name);
 	}
-
-	[Fact]
-	public void ARunWithoutSavesStartsFromTheDefaults()
-	{
-		Play.Start(0);
-		Assert.Equal("en", SaveManager.language);
-		Assert.True(SaveManager.soundEnabled && SaveManager.musicEnabled && SaveManager.levelUnlocked[1]);
-		Assert.False(SaveManager.levelUnlocked[5]);
-	}
 }

@@ -131,8 +131,6 @@ public class PlayerTests
 		Assert.False(p.invulnerable);
 		Assert.Equal(10, p.speed);
 
-		p.transform.Find("Body").tag = "Untagged";	// the bubble follows the object tagged Player (job 15)
-		p.tag = "Player";
 		jungle.PowerUpMode(4);
 		Engine.Step();
 		Assert.NotNull(GameObject.Find("Bubble(Clone)"));
@@ -157,6 +155,27 @@ public class PlayerTests
 		Key(KeyCode.Space, 10);
 		Assert.Null(p.transform.parent);
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void APausedPlayerTakesNoKeys()
+	{
+		CharController p = Level();
+		Key(KeyCode.Escape, 1);
+		Key(KeyCode.RightArrow, 20);
+		Assert.True(PauseScreen.paused);
+		Assert.Equal(0, p.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void ATriggerZoneIsNoGroundToJumpFrom()
+	{
+		CharController p = Level();
+		ZoneTests.Zone<KG_JJ_Checkpoint>(new Vector3(0, 4, 0), new Vector3(2, 2, 2));
+		p.transform.position = new Vector3(0, 6, 0);
+		Input.SetKey(KeyCode.Space, true);
+		Assert.True(ZoneTests.StepUntil(() => p.rigidbody.velocity.y > 0 || p.transform.position.y < 1.5f));
+		Assert.True(p.transform.position.y < 1.5f);
 	}
 
 	[Fact]

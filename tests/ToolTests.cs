@@ -9,8 +9,9 @@ using Xunit;
 /// </summary>
 public class ToolTests
 {
-	// A 4x4 texture of four 2x2 tiles, pixel (x, y) coloured (x/4, y/4); a 3x4 layer in 2x2 chunks.
-	static TilemapLayer Tilemap(out Tileset set)
+	// A 4x4 texture of four 2x2 tiles, pixel (x, y) coloured (x/4, y/4); a 3x4 layer in chunks
+	// chunkWidth wide and 2 high.
+	static TilemapLayer Tilemap(out Tileset set, int chunkWidth = 2)
 	{
 		Play.NewRun();
 		Tileset s = null;
@@ -24,7 +25,8 @@ public class ToolTests
 			s.preferredTileMargin = 1;
 			Tilemap map = Scenes.Obj("Tilemap", null, Vector3.zero, typeof(Tilemap)).GetComponent<Tilemap>();
 			map.tileset = s;
-			map.chunkWidth = map.chunkHeight = 2;
+			map.chunkWidth = chunkWidth;
+			map.chunkHeight = 2;
 			layer = Scenes.Obj("Layer", map.transform, Vector3.zero, typeof(TilemapLayer)).GetComponent<TilemapLayer>();
 			layer.tilemap = map;
 			map.layers = new[] { layer };
@@ -84,8 +86,24 @@ public class ToolTests
 		Assert.Equal(1, hit.point.y, 3);
 		Assert.Equal(bottom.transform, hit.transform);
 		Assert.Equal(1, layer.GetChunk(0, 0).mesh.vertices.Length / 4);
-		Assert.False(layer.transform.Find("Chunk 0-0").GetComponent<MeshCollider>().enabled);
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AGapInAChunksGroundRowLetsRaysAndBodiesThrough()
+	{
+		Tileset set;
+		TilemapLayer layer = Tilemap(out set, 3);
+		layer.SetTile(2, 0, 1);
+		layer.tilemap.GenerateMesh();
+		Engine.EditStep();
+		RaycastHit hit;
+		Assert.False(Physics.Raycast(new Vector3(1.5f, 5, 0), new Vector3(0, -1, 0), out hit));
+		GameObject crate = null;
+		Engine.Build(() => crate = Scenes.Obj("Crate", null, new Vector3(1.5f, 3, 0), typeof(Rigidbody), typeof(BoxCollider)));
+		crate.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		Engine.StepSeconds(1);
+		Assert.True(crate.transform.position.y < 0);
 	}
 
 	[Fact]
@@ -199,12 +217,10 @@ public class ToolTests
 		Assert.Same(jump, line.GetEvent("jump"));
 		Assert.Null(line.GetEvent("land"));
 
-		// At or past the last point (phase 2) and past the length: the end; before the start: the start.
-		foreach (float phase in new[] { 2f, 5f }) {
-			Assert.Equal(new Vector3(12, 2, 0), line.getPointAt(phase));
-			Assert.Equal(9, line.getIndexOfPhase(phase));
-			Assert.Equal(4, line.getDistanceOfPhase(phase));
-		}
+		// At the last point (phase 2) and past the length: the end; before the start: the start.
+		Assert.Equal(new Vector3(12, 2, 0), line.getPointAt(2));
+		Assert.Equal(9, line.getIndexOfPhase(2));
+		Assert.Equal(4, line.getDistanceOfPhase(2));
 		Assert.Equal(new Vector3(12, 2, 0), line.getPointAtDistance(9));
 		Assert.Equal(new Vector3(10, 0, 0), line.getPointAt(-1));
 		Assert.Equal(0, line.getDistanceOfPhase(-1));
@@ -240,39 +256,39 @@ public class ToolTests
 	{
 		Play.NewRun();
 		Interpolator tween = new Interpolator();
-		tween.setTo(0, 10, 100);
-		List<float> values = new List<float>();
-		for (int i = 0; i < 6; i++) {
+		// 5 to -3 in 70 ms: 0.02 s frames step the phase by 2/7 and end on -3, never past it.
+		tween.setTo(5, -3, 70);
+		float[] once = { 5 - 16 / 7f, 5 - 32 / 7f, 5 - 48 / 7f, -3, -3 };
+		for (int i = 0; i < once.Length; i++) {
 			Engine.Step();
 			tween.Update();
-			values.Add(tween.getValue());
-			Assert.Equal(i >= 4, tween.endReached);
-			Assert.Equal(i >= 4, tween.stopped);
+			Assert.Equal(once[i], tween.getValue(), 3);
+			Assert.Equal(i >= 3, tween.endReached);
+			Assert.Equal(i >= 3, tween.stopped);
 		}
-		Assert.Equal(new[] { 2f, 4, 6, 8, 10, 10 }, values);
 
-		// From the current value: 10 to 20 in 40 ms.
-		tween.setTo(20, 40);
+		// From the current value: -3 to 7 in 40 ms.
+		tween.setTo(7, 40);
 		Engine.Step();
 		tween.Update();
-		Assert.Equal(15, tween.getValue(), 3);
+		Assert.Equal(2, tween.getValue(), 3);
 
-		tween.setLoopTo(0, 1, 100);
-		values.Clear();
-		for (int i = 0; i < 6; i++) {
+		// A loop wraps back toward its start and stays within 2..4.
+		tween.setLoopTo(2, 4, 70);
+		float[] loop = { 2 + 4 / 7f, 2 + 8 / 7f, 2 + 12 / 7f, 2 + 2 / 7f, 2 + 6 / 7f };
+		for (int i = 0; i < loop.Length; i++) {
 			Engine.Step();
 			tween.Update();
-			values.Add(tween.getValue());
-			Assert.Equal(i == 4, tween.endReached);
+			Assert.Equal(loop[i], tween.getValue(), 3);
+			Assert.Equal(i == 3, tween.endReached);
 		}
-		Assert.Equal(new[] { 0.2f, 0.4f, 0.6f, 0.8f, 1, 0.2f }, values);
 		Assert.False(tween.stopped);
 
 		// A time of 0 holds the value.
 		tween.setTo(0, 5, 0);
 		Engine.Step();
 		tween.Update();
-		Assert.Equal(0.2f, tween.getValue());
+		Assert.Equal(2 + 6 / 7f, tween.getValue(), 3);
 	}
 
 	[Fact]

@@ -125,21 +125,10 @@ public class ZoneTests
 		Assert.Equal(0, p.zAim);
 	}
 
-	/// <summary>
-	/// The stream and the bubble look for the controller on the object tagged Player itself.
-	/// </summary>
-	static CharController BubblePlayer()
-	{
-		CharController p = Level();
-		p.transform.Find("Body").tag = "Untagged";
-		p.tag = "Player";
-		return p;
-	}
-
 	[Fact]
 	public void AStreamCarriesTheBubblePlayerAndTheBubbleFollowsUntilTheModeEnds()
 	{
-		CharController p = BubblePlayer();
+		CharController p = Level();
 		Zone<KG_JJ_AirStream>(new Vector3(0, 3, 0), new Vector3(2, 6, 2)).force = new Vector3(3, 2, 0);
 		p.ChangePowerUp(4);
 		Engine.Step(10);
@@ -162,7 +151,7 @@ public class ZoneTests
 	[Fact]
 	public void AStreamLeavesAPlayerOutOfBubbleMode()
 	{
-		CharController p = BubblePlayer();
+		CharController p = Level();
 		Zone<KG_JJ_AirStream>(new Vector3(0, 3, 0), new Vector3(2, 6, 2)).force = new Vector3(3, 2, 0);
 		Engine.Step(10);
 		Assert.Equal(Vector3.zero, p.rigidbody.velocity);

@@ -37,6 +37,19 @@ public class EndCannonController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The player's tagged collider entering the cannon's trigger makes it aim (its arrow goes) and
+	/// starts NextLevel once.
+	/// </summary>
+	void OnTriggerEnter (Collider other)
+	{
+		if (other.gameObject.tag == "Player" && !fired) {
+			aiming = true;
+			fired = true;
+			StartCoroutine (NextLevel ());
+		}
+	}
+
+	/// <summary>
 	/// Waits two seconds after the shot before showing the end screen.
 	/// </summary>
 	public IEnumerator NextLevel(){

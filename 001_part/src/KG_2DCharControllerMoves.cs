@@ -25,7 +25,15 @@ public void PowerUpMode(int mode){
 }
 
 protected virtual bool InputOn(){
-	return acceptInput && alive && !hitFreeze;
+	return acceptInput && alive && !hitFreeze && !PauseScreen.paused;
+}
+
+// Triggers (pickups, streams, checkpoints, damage zones) are no ground.
+private bool Ground(Vector3 from, float length){
+	foreach(RaycastHit hit in Physics.RaycastAll(from, new Vector3(0, -1, 0), length, ~(1 << playerLayer)))
+		if(!hit.collider.isTrigger)
+			return true;
+	return false;
 }
 
 private bool Touched(Transform button){
@@ -59,9 +67,8 @@ public virtual void FixedUpdate(){
 	// Ground under the left and right foot, the player's own layer ignored.
 	Vector3 p = transform.position;
 	Vector3 half = GetComponent<Collider>().bounds.size / 2;
-	Vector3 down = new Vector3(0, -1, 0);
-	colBotL = Physics.Raycast(new Vector3(p.x - half.x + 0.05f, p.y, p.z), down, half.y + 0.1f, ~(1 << playerLayer));
-	colBotR = Physics.Raycast(new Vector3(p.x + half.x - 0.05f, p.y, p.z), down, half.y + 0.1f, ~(1 << playerLayer));
+	colBotL = Ground(new Vector3(p.x - half.x + 0.05f, p.y, p.z), half.y + 0.1f);
+	colBotR = Ground(new Vector3(p.x + half.x - 0.05f, p.y, p.z), half.y + 0.1f);
 	// Not while rising, so a jump or launch leaves the ground at once.
 	grounded = (colBotL || colBotR) && rigidbody.velocity.y < 0.1f;
 

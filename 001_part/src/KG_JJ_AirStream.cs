@@ -8,10 +8,12 @@ public class KG_JJ_AirStream : MonoBehaviour {
 	void Update () {
 	}
 	
-	void OnTriggerStay(Collider other){
+	void OnTriggerStay(Collider hit){
+		// The collider tagged Player is a child; its parent holds the controller and the Rigidbody.
+		Transform other = hit.transform.parent;
 		// Air currents only act on the player while powerUpMode is 4, the mode whose handler turns
 		// gravity off.
-		if(other.gameObject.tag == "Player" && other.transform.GetComponent<KG_2DCharController>().powerUpMode == 4){
+		if(hit.gameObject.tag == "Player" && other.GetComponent<KG_2DCharController>().powerUpMode == 4){
 			if(force.x != 0){
 				float xx = force.x;
 				// A non-zero force component replaces that velocity axis outright instead of
@@ -38,10 +40,11 @@ public class KG_JJ_AirStream : MonoBehaviour {
 		}
 	}
 	
-	void OnTriggerExit(Collider other){
+	void OnTriggerExit(Collider hit){
+		Transform other = hit.transform.parent;
 		// On leaving the current the player is set drifting left at 2 with no vertical speed, so
 		// it does not keep the stream's push.
-		if(other.gameObject.tag == "Player" && other.transform.GetComponent<KG_2DCharController>().powerUpMode == 4){
+		if(hit.gameObject.tag == "Player" && other.GetComponent<KG_2DCharController>().powerUpMode == 4){
 			float xx = -2;
 			other.rigidbody.velocity = new Vector3(xx, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
 			float yy = 0;

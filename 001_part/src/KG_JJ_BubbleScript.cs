@@ -10,8 +10,9 @@ public class KG_JJ_BubbleScript : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// Takes the first object tagged Player; at least one must exist when this starts.
-		player = GameObject.FindGameObjectsWithTag("Player")[0].transform;
+		// Follows the parent of the first object tagged Player (the tagged collider is the player's
+		// child); at least one must exist when this starts.
+		player = GameObject.FindGameObjectsWithTag("Player")[0].transform.parent;
 		GetComponent<Sprite>().spriteSheet = spriteSheet;
 	}
 	

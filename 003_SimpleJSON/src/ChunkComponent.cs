@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a Chunk: its mesh with the tileset's material, and its collider mesh (collider off when
-/// the chunk has no solid tile).
+/// Shows a Chunk: its mesh with the tileset's material, and its collider mesh.
 /// </summary>
 public class ChunkComponent : MonoBehaviour {
 	public Chunk chunk;
@@ -17,6 +16,5 @@ public class ChunkComponent : MonoBehaviour {
 		MeshCollider m = GetComponent<MeshCollider>();
 		if (m == null) m = gameObject.AddComponent<MeshCollider>();
 		m.sharedMesh = c.colliderMesh;
-		m.enabled = c.colliderMesh.vertices.Length > 0;
 	}
 }

@@ -10,7 +10,15 @@ public class EndScreen : MonoBehaviour {
 		instance = this;
 	}
 
+	/// <summary>
+	/// Also unlocks the next level, where it is within the list, and saves.
+	/// </summary>
 	public void Show() {
+		SaveManager.Init();
+		if (Application.loadedLevel + 1 < SaveManager.levelUnlocked.Count) {
+			SaveManager.levelUnlocked[Application.loadedLevel + 1] = true;
+			SaveManager.Save();
+		}
 		transform.position = new Vector3(0, 0, 100);
 		SetGameCameras(false);
 	}
@@ -19,7 +27,7 @@ public class EndScreen : MonoBehaviour {
 	/// Off: only the GUI camera renders and the game pauses, as PauseButton does. On: the reverse,
 	/// as CharacterSelection.Close does. HeatCamera may be absent.
 	/// </summary>
-	internal static void SetGameCameras(bool on) {
+	public static void SetGameCameras(bool on) {
 		GameObject.Find("GUI Camera").GetComponent<Camera>().enabled = !on;
 		if (GameObject.Find("HeatCamera") != null)
 			GameObject.Find("HeatCamera").GetComponent<Camera>().enabled = on;

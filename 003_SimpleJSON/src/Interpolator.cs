@@ -60,9 +60,6 @@ public class Interpolator {
 				// time=500 at 60 fps adds about 0.033 per frame.
 				phase += Time.deltaTime*1000/time;
 			}
-			// Uses the unclamped phase, so it reaches exactly toValue only on the call after phase
-			// is held at 1.
-			_value = fromValue + phase*(toValue-fromValue);
 			if(phase >= 1) {
 				endReached = true;
 				if(doLoop) {
@@ -73,6 +70,8 @@ public class Interpolator {
 					phase = 1;
 				}
 			}
+			// Uses the phase once held at 1 or wrapped, so the value stays within from..to.
+			_value = fromValue + phase*(toValue-fromValue);
 		}
 	}
 }

@@ -10,9 +10,9 @@ public static class SaveManager {
 	public static int character, completeTime, allEnemies1, allEnemies2, allEnemies3, allEnemies4, allEnemies5, allEnemies6;
 	public static string language = "en";
 	public static List<bool> levelUnlocked = new List<bool>(new bool[30]);
-	public static List<int> bananas = L(), coins = L(), scores = L(), time = L(),
-		enemies1 = L(), enemies2 = L(), enemies3 = L(), enemies4 = L(), enemies5 = L(), enemies6 = L(),
-		maxEnemies1 = L(), maxEnemies2 = L(), maxEnemies3 = L(), maxEnemies4 = L(), maxEnemies5 = L(), maxEnemies6 = L();
+	public static List<int> bananas = NewList(), coins = NewList(), scores = NewList(), time = NewList(),
+		enemies1 = NewList(), enemies2 = NewList(), enemies3 = NewList(), enemies4 = NewList(), enemies5 = NewList(), enemies6 = NewList(),
+		maxEnemies1 = NewList(), maxEnemies2 = NewList(), maxEnemies3 = NewList(), maxEnemies4 = NewList(), maxEnemies5 = NewList(), maxEnemies6 = NewList();
 	static bool loaded;
 	const string names = "bananas,coins,scores,time,enemies1,enemies2,enemies3,enemies4,enemies5,enemies6,maxEnemies1,maxEnemies2,maxEnemies3,maxEnemies4,maxEnemies5,maxEnemies6";
 
@@ -20,7 +20,7 @@ public static class SaveManager {
 		levelUnlocked[1] = true;
 	}
 
-	static List<int> L() {
+	static List<int> NewList() {
 		return new List<int>(new int[30]);
 	}
 
@@ -29,15 +29,15 @@ public static class SaveManager {
 			maxEnemies1, maxEnemies2, maxEnemies3, maxEnemies4, maxEnemies5, maxEnemies6 };
 	}
 
-	static int I(string key, int value) {
+	static int ReadInt(string key, int value) {
 		return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) : value;
 	}
 
-	static bool B(string key, bool value) {
-		return I(key, value ? 1 : 0) != 0;
+	static bool ReadBool(string key, bool value) {
+		return ReadInt(key, value ? 1 : 0) != 0;
 	}
 
-	static string[] S(string key) {
+	static string[] ReadList(string key) {
 		return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key).Split(',') : new string[0];
 	}
 
@@ -47,25 +47,25 @@ public static class SaveManager {
 	public static void Init() {
 		if (loaded) return;
 		loaded = true;
-		soundEnabled = B("soundEnabled", soundEnabled);
-		musicEnabled = B("musicEnabled", musicEnabled);
-		soundMuted = B("soundMuted", soundMuted);
-		bigControls = B("bigControls", bigControls);
-		character = I("character", character);
-		completeTime = I("completeTime", completeTime);
-		allEnemies1 = I("allEnemies1", allEnemies1);
-		allEnemies2 = I("allEnemies2", allEnemies2);
-		allEnemies3 = I("allEnemies3", allEnemies3);
-		allEnemies4 = I("allEnemies4", allEnemies4);
-		allEnemies5 = I("allEnemies5", allEnemies5);
-		allEnemies6 = I("allEnemies6", allEnemies6);
+		soundEnabled = ReadBool("soundEnabled", soundEnabled);
+		musicEnabled = ReadBool("musicEnabled", musicEnabled);
+		soundMuted = ReadBool("soundMuted", soundMuted);
+		bigControls = ReadBool("bigControls", bigControls);
+		character = ReadInt("character", character);
+		completeTime = ReadInt("completeTime", completeTime);
+		allEnemies1 = ReadInt("allEnemies1", allEnemies1);
+		allEnemies2 = ReadInt("allEnemies2", allEnemies2);
+		allEnemies3 = ReadInt("allEnemies3", allEnemies3);
+		allEnemies4 = ReadInt("allEnemies4", allEnemies4);
+		allEnemies5 = ReadInt("allEnemies5", allEnemies5);
+		allEnemies6 = ReadInt("allEnemies6", allEnemies6);
 		if (PlayerPrefs.HasKey("language")) language = PlayerPrefs.GetString("language");
-		string[] s = S("levelUnlocked");
+		string[] s = ReadList("levelUnlocked");
 		for (int i = 0; i < s.Length && i < 30; i++) levelUnlocked[i] = s[i] == "1";
 		List<int>[] lists = Lists();
 		string[] keys = names.Split(',');
 		for (int n = 0; n < lists.Length; n++) {
-			s = S(keys[n]);
+			s = ReadList(keys[n]);
 			for (int i = 0; i < s.Length && i < 30; i++) {
 				int v;
 				int.TryParse(s[i], out v);

@@ -64,8 +64,17 @@ public class Sprite : MonoBehaviour {
 			v1 = 1 - (float)(t / c) / r;
 			v0 = v1 - 1f / r;
 		}
-		if (flipHorizontal) (u0, u1) = (u1, u0);
-		if (flipVertical) (v0, v1) = (v1, v0);
+		float swap;
+		if (flipHorizontal) {
+			swap = u0;
+			u0 = u1;
+			u1 = swap;
+		}
+		if (flipVertical) {
+			swap = v0;
+			v0 = v1;
+			v1 = swap;
+		}
 		Vector2 s = currentSize * 0.5f;
 		Mesh m = new Mesh();
 		m.vertices = new Vector3[] { new Vector3(-s.x, -s.y), new Vector3(s.x, -s.y), new Vector3(-s.x, s.y), new Vector3(s.x, s.y) };

@@ -20,10 +20,6 @@ public static class Chartboost {
 		shownLocations.Add(location);
 	}
 
-	public static void RaiseInterstitialCached(string location) {
-		didCacheInterstitialEvent?.Invoke(location);
-	}
-
 	public static void RaiseInterstitialFailed(string location) {
 		didFailToCacheInterstitialEvent?.Invoke(location);
 	}

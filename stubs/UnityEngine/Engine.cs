@@ -225,12 +225,6 @@ namespace UnityEngine
 			else if (c.gameObject.activeInHierarchy) Wake(c);
 		}
 
-		internal static void Wake(GameObject g)
-		{
-			foreach (GameObject o in g.transform.Tree(false).ToArray())
-				foreach (Component c in o.components.ToArray()) Wake(c);
-		}
-
 		static void Wake(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
@@ -330,7 +324,7 @@ namespace UnityEngine
 		{
 			bool prefab = makingPrefab;
 			makingPrefab = false;
-			GameObject copy = new GameObject(g.name) { tag = g.tag, layer = g.layer, activeSelf = g.activeSelf };
+			GameObject copy = new GameObject(g.name) { tag = g.tag, layer = g.layer };
 			makingPrefab = prefab;
 			map[g] = copy;
 			map[g.transform] = copy.transform;

@@ -43,7 +43,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool activeSelf = true;
 		internal bool isAsset;
 		readonly Transform t;
 		public string tag = "Untagged";
@@ -61,12 +60,7 @@ namespace UnityEngine
 		public GameObject() : this("New Game Object") { }
 
 		public Transform transform { get { return t; } }
-		public bool activeInHierarchy { get { return !destroyed && activeSelf && (t.parent == null || t.parent.gameObject.activeInHierarchy); } }
-		public void SetActive(bool value)
-		{
-			activeSelf = value;
-			if (value) Engine.Wake(this);
-		}
+		public bool activeInHierarchy { get { return !destroyed && (t.parent == null || t.parent.gameObject.activeInHierarchy); } }
 
 		public Component AddComponent(Type type)
 		{
@@ -107,17 +101,16 @@ namespace UnityEngine
 		public Collider collider { get { return gameObject.collider; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponentInChildren(Type type) { return Tree(false).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public Component GetComponentInChildren(Type type) { return Tree().SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return Tree(false).SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return Tree().SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray(); }
 
-		// This object and its descendants, depth first; inactive ones only when asked.
-		internal IEnumerable<GameObject> Tree(bool inactive)
+		// This object and its descendants, depth first.
+		internal IEnumerable<GameObject> Tree()
 		{
-			if (!inactive && !gameObject.activeSelf) yield break;
 			yield return gameObject;
 			foreach (Transform c in transform.children.ToArray())
-				foreach (GameObject g in c.Tree(inactive)) yield return g;
+				foreach (GameObject g in c.Tree()) yield return g;
 		}
 	}
 
@@ -138,8 +131,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -163,7 +154,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 lp;
 		internal Quaternion lr = Quaternion.identity;
@@ -185,7 +176,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return up == null ? ls : Vector3.Scale(up.lossyScale, ls); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public int childCount { get { return children.Count; } }
 		public Transform root { get { return up == null ? this : up.root; } }
 
@@ -220,6 +210,5 @@ namespace UnityEngine
 		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 		public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 }

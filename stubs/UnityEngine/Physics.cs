@@ -11,6 +11,8 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		// The world boxes it collides as.
+		internal virtual Bounds[] Boxes() { return new[] { bounds }; }
 		public Rigidbody attachedRigidbody {
 			get {
 				for (Transform t = transform; t != null; t = t.parent)
@@ -51,6 +53,25 @@ namespace UnityEngine
 		}
 		public override Bounds bounds {
 			get { return sharedMesh == null ? base.bounds : World(sharedMesh.bounds.center, sharedMesh.bounds.size); }
+		}
+
+		// Each closed part of the mesh (vertices joined by its triangles) collides as its own box.
+		internal override Bounds[] Boxes()
+		{
+			if (sharedMesh == null) return new Bounds[0];
+			Vector3[] v = sharedMesh.vertices;
+			int[] t = sharedMesh.triangles, part = Enumerable.Range(0, v.Length).ToArray();
+			Func<int, int> root = null;
+			root = i => part[i] == i ? i : part[i] = root(part[i]);
+			for (int i = 0; i < t.Length; i++) part[root(t[i])] = root(t[i - i % 3]);
+			return Enumerable.Range(0, v.Length).GroupBy(root).Select(g => {
+				Vector3 min = v[g.First()], max = min;
+				foreach (int i in g) {
+					min = new Vector3(Math.Min(min.x, v[i].x), Math.Min(min.y, v[i].y), Math.Min(min.z, v[i].z));
+					max = new Vector3(Math.Max(max.x, v[i].x), Math.Max(max.y, v[i].y), Math.Max(max.z, v[i].z));
+				}
+				return World((min + max) / 2, max - min);
+			}).ToArray();
 		}
 	}
 
@@ -99,48 +120,58 @@ namespace UnityEngine
 			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToArray();
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, distance, layerMask); }
 
-		/// <summary>The nearest hit among enabled colliders in the mask; a ray starting inside a box misses it.</summary>
+		/// <summary>The nearest of RaycastAll's hits.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{
+			RaycastHit[] all = RaycastAll(origin, direction, distance, layerMask);
 			hit = new RaycastHit();
+			foreach (RaycastHit h in all)
+				if (hit.collider == null || h.distance <= hit.distance) hit = h;
+			return all.Length > 0;
+		}
+
+		/// <summary>A hit for each enabled collider in the mask that the ray meets within distance (the
+		/// nearest of its boxes); a ray starting inside a box misses that box.</summary>
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 d = direction.normalized;
-			float best = distance;
-			bool found = false;
 			foreach (Collider c in Colliders()) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Bounds b = c.bounds;
-				if (b.Contains(origin)) continue;
-				float tmin = 0, tmax = float.MaxValue;
-				int axis = 0;
-				bool miss = false;
-				for (int i = 0; i < 3 && !miss; i++) {
-					if (Math.Abs(d[i]) < 1e-8f) {
-						miss = origin[i] < b.min[i] || origin[i] > b.max[i];
-						continue;
+				float best = distance;
+				bool found = false;
+				RaycastHit hit = new RaycastHit();
+				foreach (Bounds b in c.Boxes()) {
+					if (b.Contains(origin)) continue;
+					float tmin = 0, tmax = float.MaxValue;
+					int axis = 0;
+					bool miss = false;
+					for (int i = 0; i < 3 && !miss; i++) {
+						if (Math.Abs(d[i]) < 1e-8f) {
+							miss = origin[i] < b.min[i] || origin[i] > b.max[i];
+							continue;
+						}
+						float t1 = (b.min[i] - origin[i]) / d[i], t2 = (b.max[i] - origin[i]) / d[i];
+						if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+						if (t1 > tmin) { tmin = t1; axis = i; }
+						tmax = Math.Min(tmax, t2);
+						miss = tmin > tmax;
 					}
-					float t1 = (b.min[i] - origin[i]) / d[i], t2 = (b.max[i] - origin[i]) / d[i];
-					if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-					if (t1 > tmin) { tmin = t1; axis = i; }
-					tmax = Math.Min(tmax, t2);
-					miss = tmin > tmax;
+					if (miss || tmin > best) continue;
+					best = tmin;
+					found = true;
+					Vector3 n = Vector3.zero;
+					n[axis] = d[axis] > 0 ? -1 : 1;
+					hit = new RaycastHit { point = origin + d * tmin, distance = tmin, collider = c, normal = n };
 				}
-				if (miss || tmin > best) continue;
-				best = tmin;
-				found = true;
-				Vector3 n = Vector3.zero;
-				n[axis] = d[axis] > 0 ? -1 : 1;
-				hit = new RaycastHit { point = origin + d * tmin, distance = tmin, collider = c, normal = n };
+				if (found) hits.Add(hit);
 			}
-			return found;
+			return hits.ToArray();
 		}
 
 		static bool Overlap(Bounds a, Bounds b, float margin)
@@ -165,8 +196,8 @@ namespace UnityEngine
 				rb.velocity = v;
 				rb.transform.position += v * dt;
 				foreach (Collider own in all.Where(c => !c.isTrigger && c.gameObject == rb.gameObject)) {
-					foreach (Collider other in all.Where(c => !c.isTrigger && c.attachedRigidbody != rb)) {
-						Bounds a = own.bounds, b = other.bounds;
+					foreach (Bounds b in all.Where(c => !c.isTrigger && c.attachedRigidbody != rb).SelectMany(c => c.Boxes())) {
+						Bounds a = own.bounds;
 						if (!Overlap(a, b, 0)) continue;
 						float px = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x);
 						float py = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
@@ -189,7 +220,7 @@ namespace UnityEngine
 					Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
 					if (ra == null && rbb == null || ra == rbb) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (Overlap(a.bounds, b.bounds, trigger ? 0 : 0.01f)) now.Add(Tuple.Create(a, b));
+					if (a.Boxes().Any(x => b.Boxes().Any(y => Overlap(x, y, trigger ? 0 : 0.01f)))) now.Add(Tuple.Create(a, b));
 				}
 			}
 			foreach (var p in now) {

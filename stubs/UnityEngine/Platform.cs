@@ -16,7 +16,6 @@ namespace UnityEngine
 	public sealed class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -69,10 +68,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
-		public Touch(Vector2 position, TouchPhase phase) { fingerId = 0; this.position = position; this.phase = phase; }
+		public Touch(Vector2 position, TouchPhase phase) { this.position = position; this.phase = phase; }
 	}
 
 	/// <summary>Input as the host sets it: keys held, mouse buttons and position, touches.</summary>
@@ -179,7 +177,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
 		public static string GetString(string key, string fallback = "") { return Values.ContainsKey(key) ? Values[key] : fallback; }
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
 			File.WriteAllLines(path, Values.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
@@ -191,12 +188,11 @@ namespace UnityEngine
 	{
 		public bool isDone;
 		public string error;
-		public byte[] bytes;
 		public WWW(string url)
 		{
 			isDone = true;
 			try {
-				bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+				File.ReadAllBytes(new Uri(url).LocalPath);
 			} catch (Exception e) {
 				error = e.Message;
 			}
