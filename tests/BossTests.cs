@@ -175,6 +175,17 @@ public class BossTests
 		p.transform.position = new Vector3(8, 1, 0);
 		Assert.True(Until(() => worm.part3.transform.position.y > 1, 10));
 		Assert.True(Until(() => worm.part3.transform.position.y < -1, 10));
+		// Underground the drill loop plays on, not started anew each tick; muted it is silent.
+		AudioSource drill = worm.frontDrill.GetComponent<AudioSource>();
+		Assert.True(Until(() => worm.particleSign.enableEmission, 10));
+		Engine.Step(5);
+		Assert.True(worm.particleSign.enableEmission && drill.isPlaying && drill.time > 0.08f);
+		SaveManager.soundMuted = true;
+		Engine.Step();
+		Assert.Equal(0, drill.volume);
+		Assert.True(Until(() => !worm.particleSign.enableEmission, 10));
+		Assert.True(Until(() => worm.particleSign.enableEmission, 10));
+		Assert.False(drill.isPlaying);
 		Assert.True(Stomp(p, worm.part1.GetComponentInChildren<MeshCollider>(), () => worm.part1.tile == 5, 20));
 		Assert.Equal(8.7f, p.velocity.y);
 		Assert.True(Debris() >= 10);
@@ -182,6 +193,8 @@ public class BossTests
 		Engine.Step(5);
 		Assert.Equal(4, worm.part1.tile);
 		Assert.True(worm.part1.GetComponentInChildren<EnemyDeathZone>().enabled);
+		p.transform.position = new Vector3(8, 1, 0);
+		Assert.True(Until(() => worm.part1.transform.position.z < 1, 20));	// back in, at the next arc
 		foreach (Sprite part in all)
 			Assert.True(Stomp(p, part.GetComponentInChildren<MeshCollider>(), () => part.tile == 5, 30));
 		Assert.True(Until(() => wall == null, 40));
@@ -241,11 +254,19 @@ public class BossTests
 	/// <summary>Waits for the beam to reach what it hits (sparks on), then stomps the boss three times and waits for the end screen.</summary>
 	static void LaserStompsAndEndScreen(CharController p, MeshCollider death, ParticleSystem sparks, Func<int> health, float floorTop)
 	{
+		Vector3 start = p.transform.position;
 		Assert.True(Until(() => sparks.enableEmission && sparks.transform.position != Vector3.zero, 30));
 		Assert.Equal(floorTop, sparks.transform.position.y, 2);
-		for (int h = 2; h >= 0; h--)
+		for (int h = 2; h >= 1; h--)
 			Assert.True(Stomp(p, death, () => health() == h));
+		// The last stomp lands while the beam hits the floor: its sparks stop with the crash.
+		p.transform.position = start;
+		Assert.True(Until(() => sparks.enableEmission && death.enabled && !p.isDead && Mathf.Abs(sparks.transform.position.x - start.x) > 1, 30));
+		p.transform.position = new Vector3(death.bounds.center.x, death.bounds.max.y + 0.85f, 0);
+		p.rigidbody.velocity = new Vector3(0, -10, 0);
+		Assert.True(Until(() => health() == 0, 1));
 		Assert.True(Until(() => GameObject.Find("Explosion(Clone)") != null, 5));
+		Assert.False(sparks.enableEmission);
 		Assert.True(Until(() => Program.Shown().Contains("EndScreen"), 5));
 		Assert.True(PauseScreen.paused);
 		Assert.Empty(Engine.errors);

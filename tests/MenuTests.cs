@@ -19,6 +19,24 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ATouchOnPlayOpensTheMapWhenLifted()
+	{
+		Play.Start(0);
+		Vector2 at = Camera.main.WorldToScreenPoint(MainMenu.instance.playButton.transform.position);
+		Input.SetTouches(new Touch(at, TouchPhase.Began));
+		Engine.Step();
+		Input.SetTouches(new Touch(at, TouchPhase.Stationary));
+		Engine.Step();
+		Assert.Equal(50, MainMenu.instance.transform.position.z);
+		Input.SetTouches(new Touch(at, TouchPhase.Ended));
+		Engine.Step();
+		Input.SetTouches();
+		Engine.Step();
+		Assert.Equal(50, LevelSelection.instance.transform.position.z);
+		Assert.Equal(600, MainMenu.instance.transform.position.z);
+	}
+
+	[Fact]
 	public void MainMenuLaysOutFollowsMusicStartsFlurryOnceAndOpensTheMapWhenAsked()
 	{
 		Play.Start(0);
@@ -243,6 +261,13 @@ public class MenuTests
 		Assert.Equal("??", records.time.text);
 		Assert.Equal(-2000, records.world1_1.transform.localPosition.x, 3);
 		Assert.Equal("off", records.world1.renderer.sharedMaterial.name);
+		// Closed on stage 2 and opened again, another stage's tiles come in alone.
+		Program.Click(records.backButton);
+		Program.Click(MainMenu.instance.achievementsButton);
+		Program.Click(records.world3);
+		Engine.StepSeconds(0.4f);
+		Assert.Equal(-285, records.world3_1.transform.localPosition.x, 3);
+		Assert.Equal(-2000, records.world2_1.transform.localPosition.x, 3);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -84,6 +84,14 @@ public class PlayerTests
 		Assert.Equal(3, p.health);
 		Assert.Equal(p.lastCheckpoint.x, p.transform.position.x);
 		Assert.Equal("respawn", Animation(p));
+		float x = p.transform.position.x;
+		Key(KeyCode.RightArrow, 10);
+		Assert.True(p.transform.position.x > x + 1);	// controlled again
+		Engine.StepSeconds(1.5f);	// the last hit's invulnerability ends
+		p.health = 1;
+		p.damage(1);
+		Engine.Step();
+		Assert.True(p.isDead);	// a second death
 
 		p.ChangeCharacter(2);
 		Assert.Equal("kibaNormal", Sheet(p));
@@ -126,6 +134,7 @@ public class PlayerTests
 		Engine.Step();
 		Assert.True(p.invulnerable);
 		Assert.Equal(12, p.speed, 2);
+		Assert.Equal(11, p.jumpForce, 2);
 		Engine.StepSeconds(1);
 		Assert.Equal(0, p.powerUpMode);
 		Assert.False(p.invulnerable);

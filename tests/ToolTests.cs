@@ -249,6 +249,15 @@ public class ToolTests
 			Vector3 b = new Vector3(10, 0, 0) * (u * u * u) + new Vector3(11, 2, 0) * (3 * u * u * t) + new Vector3(13, 2, 0) * (3 * u * t * t) + new Vector3(14, 0, 0) * (t * t * t);
 			Assert.True(Vector3.Distance(b, v[j]) < 1e-3f, j + ": " + v[j] + " is not " + b);
 		}
+
+		// A Catmull-Rom segment too short for one step still gives real samples.
+		line.type = 1;
+		line.linePoints[1].position = new Vector3(0.1f, 0, 0);
+		line.linePoints[0].bezierB = new Vector3(0.02f, 0.02f, 0);
+		line.linePoints[1].bezierA = new Vector3(-0.02f, 0.02f, 0);
+		line.parsePoints();
+		Assert.DoesNotContain(line.lineVectors, s => float.IsNaN(s.x));
+		Assert.Equal(new Vector3(10.1f, 0, 0), line.getPointAt(1));
 	}
 
 	[Fact]

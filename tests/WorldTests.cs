@@ -180,6 +180,11 @@ public class WorldTests
 		Assert.True(ZoneTests.StepUntil(() => music.clip == zone.overrideMusic));
 		Assert.Equal(new Vector3(16, 3, -12), p.overrideCameraPosition);
 		Assert.True(main.transform.position.x > 14 && main.transform.position.y > 2.5f);
+		// Out and back in before the level music returned, then out again: the level music returns.
+		Assert.True(ZoneTests.StepUntil(() => !zone.playerInside));
+		p.transform.position = new Vector3(16, 1, 0);
+		Engine.Step(2);
+		Assert.True(zone.playerInside && music.clip == zone.overrideMusic);
 		Assert.True(ZoneTests.StepUntil(() => music.clip == levelMusic));
 		Assert.Equal(Vector3.zero, p.overrideCameraPosition);
 		Assert.True(ZoneTests.StepUntil(() => music.volume == 1));

@@ -139,8 +139,9 @@ public void OnCollisionEnter (Collision collision) {
 
 public void OnCollisionExit (Collision collisionInfo){
 	if (collisionInfo.gameObject.tag == "movingPlatform"){
-		// DetachChildren frees every child of the platform, not only the player.
-		collisionInfo.gameObject.transform.DetachChildren();		
+		// Only the player is freed; the platform's other children keep riding along.
+		if (transform.parent == collisionInfo.gameObject.transform)
+			transform.parent = null;
 	}
 }
 

@@ -64,11 +64,11 @@ public void FixedUpdate()
 		if(Mathf.Abs(controller.lastVelocity.x) > 0.1f){
 			// While moving faster than 0.1 the view widens by a fraction of its current size each
 			// step, so growth is proportional; shrinking runs at half that rate.
-			if(camera.orthographicSize < maxProjectionSize)
-				camera.orthographicSize += (camDamping/30 * camera.orthographicSize)*Time.deltaTime;
+			if(projectionSize < maxProjectionSize)
+				projectionSize += (camDamping/30 * projectionSize)*Time.deltaTime;
 		} else {
-			if(camera.orthographicSize > minProjectionSize)
-				camera.orthographicSize -= (camDamping/30 * camera.orthographicSize)/2*Time.deltaTime;
+			if(projectionSize > minProjectionSize)
+				projectionSize -= (camDamping/30 * projectionSize)/2*Time.deltaTime;
 		}
 		Vector3 temp;
 		// Lead offset is the velocity rounded in whole units, e.g. x speed 4.6 gives 4.6/1.5 ≈
@@ -84,10 +84,6 @@ public void FixedUpdate()
     		temp.y = target.GetComponent<KG_2DCharController>().lastCheckpoint.y;
     		transform.position = Vector3.Lerp (transform.position, temp, Time.deltaTime);
 		} else {
-			// inputPosX and inputPosY were already added above, so the live path applies them
-			// twice.
-			temp.x += inputPosX;
-    		temp.y += inputPosY;
     		transform.position = Vector3.Lerp(transform.position, temp, Time.deltaTime * damping);
     	}
 

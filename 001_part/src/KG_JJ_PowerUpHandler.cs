@@ -32,7 +32,7 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 	void Update () {
    	 	if(GetComponent<KG_2DCharController>().powerUpMode == 5)
 			GetComponent<KG_2DCharController>().jumpForce = powerJump;
-		else
+		else if(GetComponent<KG_2DCharController>().powerUpMode != 3)
 			GetComponent<KG_2DCharController>().jumpForce = stdJump;
 
 		//Resetting

@@ -117,7 +117,7 @@ public class AirshipBoss : MonoBehaviour {
 		
 		// Spawns between 5 and 14 parts, since Random.value is in 0..1, giving (0.5..1.5)*10
 		// truncated.
-		for (int i = 0; i < (int)((Random.value + 0.5f) * 10); i++)
+		for (int i = 0, count = (int)((Random.value + 0.5f) * 10); i < count; i++)
 		{
 			GameObject part = (GameObject)Instantiate(partPrefab);
 			part.GetComponent<JumperPart>().ChangeMode(JumperPart.AIRSHIP);
@@ -144,6 +144,7 @@ public class AirshipBoss : MonoBehaviour {
 				// one second; the steering clamps are skipped while dying.
 				velocity = nextTarget - transform.position;
 				dying = true;
+				particleSystem.enableEmission = false;
 			}
 		}
 	}
@@ -282,7 +283,8 @@ public class AirshipBoss : MonoBehaviour {
 				
 					if(waiting && waitTimer < waitTime){
 						
-						damageZoneCollider.enabled = true;						
+						if (!invincible)
+							damageZoneCollider.enabled = true;
 						waitTimer += Time.deltaTime;
 						// Charge frames run from tile 4 up to 7 over waitTime; the 3.9 keeps the
 						// value below 8.

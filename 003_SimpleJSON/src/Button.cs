@@ -37,10 +37,10 @@ public class Button : MonoBehaviour {
 			rect = new Rect (transform.position.x - s9sprite.currentSize.x / 2 + GUICamera.size.x / 2, transform.position.y - s9sprite.currentSize.y / 2 + GUICamera.size.y / 2, s9sprite.currentSize.x, s9sprite.currentSize.y);
 		}
 		// mouseDown clears only when all mouse and touch input is released, so each press fires
-		// once.
+		// once; a touch does not set it, as it fires once, on its release.
 		if(!Input.GetMouseButton(0) && Input.touchCount == 0) mouseDown = false;
 		if(!mouseDown) {
-			if(Input.GetMouseButton(0) || Input.touchCount > 0) mouseDown = true;
+			if(Input.GetMouseButton(0)) mouseDown = true;
 			// Mouse fires on press; touches fire on release.
 			if(rect.Contains(Input.mousePosition) && Input.GetMouseButton(0)) {
 				Action ();

@@ -40,7 +40,9 @@ public class CameraOverride : MonoBehaviour {
 				Debug.Log("AAAA");
 				musicSource = GameObject.Find("_HUD").GetComponent<AudioSource>();
 				fading = 1;
-				oldMusic = musicSource.clip;
+				// Back in before the fade out swapped: the zone music still plays, oldMusic stays.
+				if (musicSource.clip != overrideMusic)
+					oldMusic = musicSource.clip;
 			}
 			
 		}

@@ -102,7 +102,7 @@ public class DunkwartBoss : MonoBehaviour {
 		controller.velocity.y = 6f; // wow bounce drive!
 		
 		// Spawns between 5 and 14 debris parts per hit, depending on Random.value.
-		for(int i = 0; i < (int)((Random.value + 0.5f) * 10f); i++){
+		for(int i = 0, count = (int)((Random.value + 0.5f) * 10f); i < count; i++){
 			GameObject newPart = (GameObject)Instantiate(partPrefab);
 			newPart.transform.position = body.transform.position +
 				new Vector3(0f, 0f, 0f);
@@ -221,11 +221,17 @@ public class DunkwartBoss : MonoBehaviour {
 					body.transform.localRotation = Quaternion.AngleAxis(laserRadius/Mathf.PI * 180f,
 						new Vector3(0f, 0f, 1f));
 					
-					// When the player leaves the camera area, the boss is reset to spawn. It
-					// reactivates with full health on the next entry.
+					// When the player leaves the camera area, the boss is reset to spawn with its beam
+					// idle. It reactivates with full health on the next entry and waits again.
 					if(!cameraOverride.playerInside){ // reset world position when player is done...
 						active = false;
 						transform.position = spawnPoint;
+						shooting = charging = false;
+						particleSystem.enableEmission = false;
+						laserBeamSprite.width = .1f;
+						laserBeamSprite.recalculateSize = true;
+						laserBeamCollider.size = new Vector3(2f, .4f, 2f);
+						waitTimer = 0f;
 					}
 					
 					if(shooting){

@@ -107,6 +107,8 @@ public class HeatCamera : MonoBehaviour {
 		if(texture == null || texture.width != Screen.width || texture.height != Screen.height) {
 			if(texture != null) {
 				texture.Release();
+				Destroy(texture);
+				Destroy(mat);
 			}
 			createMesh();
 			texture = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.Default);

@@ -90,6 +90,13 @@ public class HighscoreScreen : MonoBehaviour {
 			}
 		}
 		
+		// Back to the stage still shown: its tiles return to rest, as no slide runs.
+		if (stage == selectedStage && stage != 0) {
+			for (int i=0;i<levels[stage-1].Length;i++) {
+				levels[stage-1][i].transform.localPosition = new Vector3(-285+i*190,levels[stage-1][i].transform.localPosition.y, levels[stage-1][i].transform.localPosition.z);
+			}
+		}
+		
 		newSelectedStage = stage;
 		newSelectedLevel = level;
 		updateValues();
@@ -211,7 +218,13 @@ public class HighscoreScreen : MonoBehaviour {
 	public void Open() {
 		transform.position = new Vector3 (0, 0, 100);
 		
-		// Opening always resets to the totals view with no slide pending.
+		// Opening always resets to the totals view with no slide pending, every stage's tiles
+		// offscreen.
+		foreach (Sprite[] stage in levels) {
+			foreach (Sprite tile in stage) {
+				tile.transform.localPosition = new Vector3(-2000, tile.transform.localPosition.y, tile.transform.localPosition.z);
+			}
+		}
 		selectedStage = 0;
 		selectedLevel = 0;
 		newSelectedLevel = 0;

@@ -120,7 +120,7 @@ public class JumperBoss : MonoBehaviour {
 		CharController controller = player.GetComponent<CharController>();
 		controller.velocity.y = 6f; // wow bounce drive!
 		
-		for(int i = 0; i < (int)((Random.value + 0.5f) * 10f); i++){
+		for(int i = 0, count = (int)((Random.value + 0.5f) * 10f); i < count; i++){
 			GameObject newPart = (GameObject)Instantiate(partPrefab);
 			newPart.GetComponent<JumperPart>().ChangeMode(JumperPart.JUMPER);
 			newPart.transform.position = transform.position +
@@ -305,9 +305,9 @@ public class JumperBoss : MonoBehaviour {
 						RaycastHit hit;
 						
 						bool collider = Physics.Raycast(transform.position, new Vector3(1, height/2f, 0)
-							,out hit, -velocity.x * Time.deltaTime + 2f, colliderMask.value);
+							,out hit, velocity.x * Time.deltaTime + 2f, colliderMask.value);
 						bool collider1 = !collider && Physics.Raycast(transform.position, new Vector3(1, -height/2f, 0)
-							,out hit, -velocity.x * Time.deltaTime + 2f, colliderMask.value);
+							,out hit, velocity.x * Time.deltaTime + 2f, colliderMask.value);
 						
 						if(collider || collider1){
 							if(endPos.x + width/2f > hit.point.x)

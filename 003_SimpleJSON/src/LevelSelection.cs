@@ -170,23 +170,23 @@ public class LevelSelection : MonoBehaviour {
 		
 		if (toZoom < zoom || toZoom > zoom) {
 			if (zoom < toZoom) {
+				// zoom changes 2 per second, so 0.75 takes about 0.375 s.
+				zoom+=2*Time.deltaTime;
+				if (zoom > toZoom) zoom = toZoom;
+				
 				// The overlay's alpha follows zoom: 0 at zoom 1, 1 at full zoom 1+zoomAdd.
 				if (selectedStage==3) {
 					unterwelt.renderer.material.SetColor("_Color",new Color(1,1,1,(zoom-1)*(1/zoomAdd)));
 				}
-				
-				// zoom changes 2 per second, so 0.75 takes about 0.375 s.
-				zoom+=2*Time.deltaTime;
-				if (zoom > toZoom) zoom = toZoom;
 			}
 			
 			if (zoom > toZoom) {
+				zoom-=2*Time.deltaTime;
+				if (zoom < toZoom) zoom = toZoom;
+				
 				if (previousStage == 3) {
 					unterwelt.renderer.material.SetColor("_Color",new Color(1,1,1,(zoom-1)*(1/zoomAdd)));
 				}
-				
-				zoom-=2*Time.deltaTime;
-				if (zoom < toZoom) zoom = toZoom;
 			}
 
 			// Pan target scales with zoom progress, so pan and zoom finish together.

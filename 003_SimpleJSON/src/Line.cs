@@ -98,7 +98,7 @@ public class Line : MonoBehaviour {
 			Vector3[] points = new Vector3[numSteps + 1];
 
 			for(var p=0; p < numSteps + 1; p++ ) {
-				points[p] = CatmullRom(v1, v2, v3, v4,  (float)p / (float)(numSteps));
+				points[p] = CatmullRom(v1, v2, v3, v4,  (float)p / (float)Mathf.Max(numSteps, 1));
 			}
 			return points;
 	   } else if(type == 0) {	   
@@ -363,8 +363,8 @@ public class Line : MonoBehaviour {
 				}else {
 					float d = (Vector3.Distance(linePoints[i].position, linePoints[i].position + interpolateZ1(linePoints[i].position, linePoints[i+1].position, linePoints[i].bezierB))+
 								Vector3.Distance(linePoints[i].position + interpolateZ1(linePoints[i].position, linePoints[i+1].position, linePoints[i].bezierB), 
-									linePoints[i+1].position + interpolateZ1(linePoints[i].position, linePoints[i+1].position, linePoints[i+1].bezierA))+
-													Vector3.Distance(linePoints[i+1].position + interpolateZ1(linePoints[i].position, linePoints[i+1].position, linePoints[i+1].bezierA), linePoints[i+1].position));
+									linePoints[i+1].position + interpolateZ2(linePoints[i].position, linePoints[i+1].position, linePoints[i+1].bezierA))+
+													Vector3.Distance(linePoints[i+1].position + interpolateZ2(linePoints[i].position, linePoints[i+1].position, linePoints[i+1].bezierA), linePoints[i+1].position));
 					Vector3[] centerPoints = interpolateSpline((int)(d * resolution), transform.position + linePoints[i].position, transform.position + linePoints[i].position + interpolateZ1(linePoints[i].position, linePoints[i+1].position, linePoints[i].bezierB), 
 										transform.position + linePoints[i+1].position + interpolateZ2(linePoints[i].position, linePoints[i+1].position, linePoints[i+1].bezierA),
 			 							transform.position + linePoints[i+1].position);

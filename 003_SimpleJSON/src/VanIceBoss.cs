@@ -46,7 +46,7 @@ public class VanIceBoss : MonoBehaviour
 		CharController component = this.player.GetComponent<CharController>();
 		component.velocity.y = 6f;
 		// Random.value is in [0,1], so the count is (int)(5..15): between 5 and 15 parts.
-		for (int i = 0; i < (int)((UnityEngine.Random.value + 0.5f) * 10f); i++)
+		for (int i = 0, count = (int)((UnityEngine.Random.value + 0.5f) * 10f); i < count; i++)
 		{
 			GameObject part = UnityEngine.Object.Instantiate(this.partPrefab) as GameObject;
 			part.transform.position = base.transform.position + new Vector3(0f, 0f, 0f);
@@ -70,8 +70,9 @@ public class VanIceBoss : MonoBehaviour
 				this.nextTarget = this.spawnPoint + new Vector3(-6f, -12f, 1f);
 				this.velocity = this.nextTarget - base.transform.position;
 				this.dying = true;
-				// Collapses the beam to its idle size so a sweep that was in progress does not
-				// stay drawn during the crash.
+				// Collapses the beam to its idle size and stops the hit particles, so a sweep that
+				// was in progress does not stay drawn during the crash.
+				this.particleSystem.enableEmission = false;
 				this.laserBeamSprite.width = 0.1f;
 				this.laserBeamSprite.recalculateSize = true;
 				this.laserBeam.transform.localPosition = Vector3.zero;

@@ -96,9 +96,9 @@ public class WormBoss : MonoBehaviour {
 		if (part.GetComponent<Sprite>().tile != 5) {
 
 
-			// The bound is worked out again on every pass, and Random.value gives a new number
-			// each time. The count is therefore not fixed, but it is always at least 10.
-			for (int i = 0; i < 10 + (Random.value + 0.5f) * 5; i++) {
+			// The bound is drawn once, 12.5 to 17.5, so 13 to 18 pieces fly.
+			float count = 10 + (Random.value + 0.5f) * 5;
+			for (int i = 0; i < count; i++) {
 				GameObject particle = (GameObject) Instantiate(partPrefab);
 				particle.GetComponent<JumperPart>().ChangeMode(JumperPart.WORM);
 				particle.transform.position = part.transform.position + new Vector3(0,0, -0.1f);
@@ -254,6 +254,7 @@ public class WormBoss : MonoBehaviour {
 					part5.GetComponentInChildren<EnemyDeathZone>().enabled = true;
 
 					destroyedParts = 0;
+					dying = false;
 
 					hit = false;
 					bonusSpeed = 0;
@@ -343,14 +344,16 @@ public class WormBoss : MonoBehaviour {
 						particleSign.transform.position = frontDrill.transform.position + new Vector3(0,0,-1.1f);
 						Debug.Log(hit.point.y + " - " + frontDrill.transform.position.y);
 						// Volume is 0.5 at ground level and drops by 0.05 per unit of depth. It
-						// reaches 0 at 10 units down.
-						frontDrill.GetComponent<AudioSource>().volume = Mathf.Max(0, 0.5f + (frontDrill.transform.position.y - hit.point.y)/20);
+						// reaches 0 at 10 units down. Muted, it stays 0 and the loop does not start.
+						if (!SaveManager.soundMuted && SaveManager.soundEnabled)
+							frontDrill.GetComponent<AudioSource>().volume = Mathf.Max(0, 0.5f + (frontDrill.transform.position.y - hit.point.y)/20);
 						if (frontDrill.GetComponent<AudioSource>().clip != drill){
 							frontDrill.GetComponent<AudioSource>().clip = drill;
 							frontDrill.GetComponent<AudioSource>().loop = true;
 						}
 						
-						frontDrill.GetComponent<AudioSource>().Play();
+						if (!SaveManager.soundMuted && SaveManager.soundEnabled && !frontDrill.GetComponent<AudioSource>().isPlaying)
+							frontDrill.GetComponent<AudioSource>().Play();
 					}
 					
 					

@@ -141,6 +141,8 @@ namespace UnityEngine
 			Call("LateUpdate");
 			GUI.drawn.Clear();
 			Call("OnGUI");
+			foreach (AudioSource a in Find(typeof(AudioSource), false))
+				if (a.isPlaying) a.time += Time.deltaTime;
 			foreach (var d in pendingDestroy.ToArray()) {
 				if (d.Value <= Time.time) {
 					pendingDestroy.Remove(d);

@@ -207,7 +207,9 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool loop;
 		public bool isPlaying;
-		public void Play() { isPlaying = true; }
+		/// <summary>Seconds played since the last Play.</summary>
+		public float time;
+		public void Play() { isPlaying = true; time = 0; }
 		public void Stop() { isPlaying = false; }
 	}
 
