@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The jungle player (KG_2DCharController) under the name the 003 scripts use, with the members
+/// The jungle player (KG_2DCharController) under the name most scripts use, with the members
 /// they call. Registered with Static as "player"; takes input only while "playerAcceptInput".
 /// </summary>
 public class CharController : KG_2DCharController {
