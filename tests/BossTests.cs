@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18-19: the five bosses in a level (woken by their CameraOverride zone, stomped through their
+/// The five bosses in a level (woken by their CameraOverride zone, stomped through their
 /// EnemyDeathZone by the player's body in the physics) and an enemy's Brain.
 /// </summary>
 public class BossTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 10: the HUD of the example level (corners, anchored touch buttons, sound control, timer,
+/// The HUD of the example level (corners, anchored touch buttons, sound control, timer,
 /// panels, fps text, the GUI camera), driven by touches and keys.
 /// </summary>
 public class HudTests

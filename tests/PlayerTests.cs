@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 11-13: the example level's player as CharController (003) and as the jungle player (001),
+/// The example level's player as CharController and as the jungle player (KG_2DCharController),
 /// and the pickups it walks over.
 /// </summary>
 public class PlayerTests

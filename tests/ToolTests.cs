@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 20-24: tilemaps, level layers, paths, tweens and the expansion-file download.
+/// Tilemaps, level layers, paths, tweens and the expansion-file download.
 /// </summary>
 public class ToolTests
 {

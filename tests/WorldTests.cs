@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 16-17: the moving things of a level, and the cameras following the example level's player.
+/// The moving things of a level, and the cameras following the example level's player.
 /// </summary>
 public class WorldTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14-15: checkpoints and damage zones, jump pads and targets, air streams and the bubble, met
+/// Checkpoints and damage zones, jump pads and targets, air streams and the bubble, met
 /// by the example level's player walking into them.
 /// </summary>
 public class ZoneTests
