@@ -26,13 +26,13 @@ public class Brain : MonoBehaviour {
 		}
 
 		if (rootAINode == null) {
-			rootAINode = (AINode) ScriptableObject.CreateInstance<AINode>();
+			rootAINode = ScriptableObject.CreateInstance<AINode>();
 			rootAINode.initialize(null);
 		}
 
 		// The NPC reference is set again every frame, so the root always points at the parent's
 		// EnemyNPC.
-		rootAINode.npc = ((EnemyNPC) transform.parent.GetComponent<EnemyNPC>());
+		rootAINode.npc = transform.parent.GetComponent<EnemyNPC>();
 
 		if (Application.isPlaying) {
 			deltaTime += Time.deltaTime;

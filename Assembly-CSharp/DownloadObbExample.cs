@@ -15,14 +15,14 @@ public class DownloadObbExample : MonoBehaviour {
 	void FixedUpdate() {
 		if (Screen.height != this.oldHeight || Screen.width != this.oldWidth) {
 			// The backgrounds are all designed with a vertical resolution of 1080p
-			int newWidth = (int)((float)Screen.width/5.0f*4.0f);
+			int newWidth = (int)(Screen.width/5.0f*4.0f);
 			int newHeight = newWidth;
 			
 			if (newHeight > Screen.height) {
 				newHeight = Screen.height;
 			}
 						
-			float scale = (float)newHeight/(float)1080.0f;
+			float scale = newHeight/1080.0f;
 			transform.localScale = new Vector3(scale, scale, 1);
 			
 			float left = -960.0f;

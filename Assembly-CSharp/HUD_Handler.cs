@@ -46,7 +46,7 @@ public class HUD_Handler : MonoBehaviour {
 		HudBottomRight =  PixelRay4.origin + (PixelRay4.direction * hudZDepth);
 		
 		// Integer halves, so a 1023-pixel width gives 511.
-		Ray PixelRay5 = GetComponent<Camera>().ScreenPointToRay( new Vector2((int)(Screen.width / 2) , (int)(Screen.height / 2))  );
+		Ray PixelRay5 = GetComponent<Camera>().ScreenPointToRay( new Vector2(Screen.width / 2 , Screen.height / 2)  );
 		HudCenter = PixelRay5.origin + (PixelRay5.direction * hudZDepth);
 		
 		

@@ -94,7 +94,7 @@ public class HeatCamera : MonoBehaviour {
 				for(int y=0; y<vertsY; y++) {
 					// Only columns 0..vertsX-1 and rows 0..vertsY-1 move, so the right edge and
 					// top row keep their UVs.
-					uvs[y*(vertsX+1)+x] = new Vector2((float)x/(float)vertsX + Mathf.Cos(phases[x]+y/2f+x/2f)*xOffsets[x], (float)y/vertsY);
+					uvs[y*(vertsX+1)+x] = new Vector2((float)x/vertsX + Mathf.Cos(phases[x]+y/2f+x/2f)*xOffsets[x], (float)y/vertsY);
 				}
 			}
 			mesh.uv = uvs;

@@ -208,7 +208,7 @@ public class JumperBoss : MonoBehaviour {
 							}
 						}
 						head.transform.localPosition = new Vector3(0f, 
-							((float)(-jumpTimer/jumpTime)) * headOffset, -0.1f);
+							(-jumpTimer/jumpTime) * headOffset, -0.1f);
 					}
 					else if(waitTimer < waitTime){ // a little wind-up in the hydraulics...
 						waitTimer += Time.deltaTime;

@@ -32,7 +32,7 @@ public void LateUpdate () {
 	// The controller is looked up lazily each frame until found, so the target may gain the
 	// component later.
 	if(controller == null)
-		controller = (target as Transform).GetComponent<CharController>();
+		controller = target.GetComponent<CharController>();
 	// In perspective mode the same size value drives the field of view, e.g. 4 becomes 40 degrees.
 	if (camera.isOrthoGraphic == orthographic)
 		camera.orthographicSize = projectionSize;
@@ -56,7 +56,7 @@ public void FixedUpdate()
 {
 	bool orthographic = true;
 	if(controller == null)
-		controller = (target as Transform).GetComponent<CharController>();
+		controller = target.GetComponent<CharController>();
 	if(controller == null)
 		return;
 

@@ -98,7 +98,7 @@ public class Line : MonoBehaviour {
 			Vector3[] points = new Vector3[numSteps + 1];
 
 			for(var p=0; p < numSteps + 1; p++ ) {
-				points[p] = CatmullRom(v1, v2, v3, v4,  (float)p / (float)Mathf.Max(numSteps, 1));
+				points[p] = CatmullRom(v1, v2, v3, v4,  (float)p / Mathf.Max(numSteps, 1));
 			}
 			return points;
 	   } else if(type == 0) {	   
@@ -279,7 +279,7 @@ public class Line : MonoBehaviour {
 			return indices.Length;
 		}
 		int subIndexLength = (indices[subIndex+1] - indices[subIndex]);
-		phase = subIndex + ((float)(nearestVector - indices[subIndex])/(float)subIndexLength);
+		phase = subIndex + ((float)(nearestVector - indices[subIndex])/subIndexLength);
 		float ldist = 0;
 		float rdist = 0;
 		if(nearestVector > 0) {
@@ -431,7 +431,7 @@ public class Line : MonoBehaviour {
 					if(distance >= pointDistance && distance < pointDistance + vectorDistance) {
 						// Segment index plus fractional sample position over the segment's sample
 						// count.
-						return getPointAt(i + ((j + ((distance-pointDistance)/vectorDistance) - indices[i])/((float)indices[i+1] - (float)indices[i])));
+						return getPointAt(i + ((j + ((distance-pointDistance)/vectorDistance) - indices[i])/(indices[i+1] - indices[i])));
 					}
 					pointDistance += vectorDistance;
 				}

@@ -85,17 +85,17 @@ public class LoadingScreen : MonoBehaviour {
 		// FindObjectsOfTypeAll also returns inactive objects, which is why "Please Wait" can be
 		// re-enabled here before the activeInHierarchy check.
 		object[] allObjects = Object.FindObjectsOfTypeAll (typeof(GameObject));
-		foreach (object thisObject in allObjects) {
-			if (((GameObject)thisObject).name == "Please Wait") {
-				((GameObject)thisObject).GetComponent<MeshRenderer>().enabled = true;
+		foreach (GameObject thisObject in allObjects) {
+			if (thisObject.name == "Please Wait") {
+				thisObject.GetComponent<MeshRenderer>().enabled = true;
 			}
-			if (((GameObject)thisObject).activeInHierarchy) {
-				if (((GameObject)thisObject).name != "LevelGUI" && ((GameObject)thisObject).name != "LoadingScreen" && ((GameObject)thisObject).name != "GUI Camera") {
+			if (thisObject.activeInHierarchy) {
+				if (thisObject.name != "LevelGUI" && thisObject.name != "LoadingScreen" && thisObject.name != "GUI Camera") {
 					// Children of LoadingScreen and the named GUI objects survive so the spinner
 					// and text stay visible during the load.
-					if (((GameObject)thisObject).transform.parent == null || ((GameObject)thisObject).transform.parent.gameObject.name != "LoadingScreen") {
-						if (((GameObject)thisObject).name != "Please Wait" && ((GameObject)thisObject).name != "Main Camera") {
-							Destroy ((GameObject)thisObject);
+					if (thisObject.transform.parent == null || thisObject.transform.parent.gameObject.name != "LoadingScreen") {
+						if (thisObject.name != "Please Wait" && thisObject.name != "Main Camera") {
+							Destroy (thisObject);
 						}
 					}
 				}
@@ -223,11 +223,11 @@ public class LoadingScreen : MonoBehaviour {
 				bananas[i].transform.localScale = new Vector3(scale * 2f, scale * 2f, 1f);
 				// Radius is size / 3 in integer division, e.g. 1080 gives 360.
 				bananas[i].transform.localPosition = new Vector3(Mathf.Cos(rad2) * (size / 3), Mathf.Sin(rad2) * (size / 3), -1f);
-				rad2 += (Mathf.PI * 2.0f) / (float)bananas.Length;
+				rad2 += (Mathf.PI * 2.0f) / bananas.Length;
 			}
 
 			text.characterSize = size / 100f;
-			text.transform.localPosition = new Vector3 (0f, (float)(size / -7), -10f);
+			text.transform.localPosition = new Vector3 (0f, size / -7, -10f);
 		}
 
 		// Background is resized only when the screen size changes; scale 1.0 gives width 1920.

@@ -79,7 +79,7 @@ public class MainMenu : MonoBehaviour {
 			int size = (int)((Screen.width / 5f) * 4f);
 			if (size > Screen.height) size = Screen.height;
 			
-			float ratio = ((float)(size)) / 1080f;
+			float ratio = size / 1080f;
 			
 			playButton.width = (int)(ratio * 368);
 			playButton.transform.localPosition = new Vector3(0, -ratio * 70);

@@ -31,7 +31,7 @@ public class OptionsScreen : MonoBehaviour {
 			int size = (int)((Screen.width / 5f) * 4f);
 			if (size > Screen.height) size = Screen.height;
 
-			float ratio = ((float)(size)) / 1080f;
+			float ratio = size / 1080f;
 			// The whole screen scales by ratio, so the child positions below are in 1080-high
 			// design units.
 			transform.localScale = new Vector3(ratio, ratio, 1);

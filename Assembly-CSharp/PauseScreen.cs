@@ -37,7 +37,7 @@ public class PauseScreen : MonoBehaviour
 			int size = (int)((Screen.width / 5f) * 4f);
 			if (size > Screen.height) size = Screen.height;
 			
-			float ratio = ((float)(size)) / 1080f;
+			float ratio = size / 1080f;
 			transform.localScale = new Vector3(ratio, ratio, 1);
 			
 			float xBorder = -960;

@@ -27,7 +27,7 @@ public class Tile {
 	public float getX1() {
 		// Each sheet cell spans the tile plus a margin on both sides, and the tile starts one
 		// margin in. With width 16 and margin 1, x = 2 gives 2 * 18 + 1 = 37.
-		return (float) x * (tileset.calcedTileWidth + tileset.tileMargin * 2) + tileset.tileMargin;
+		return x * (tileset.calcedTileWidth + tileset.tileMargin * 2) + tileset.tileMargin;
 	}
 
 	/**
@@ -56,7 +56,7 @@ public class Tile {
 	 * Gets the bottom of this tile's UVs (Unity's conception).
 	 */
 	public float getY2() {
-		return (float)y * (tileset.calcedTileHeight + tileset.tileMargin* 2) + tileset.tileMargin;
+		return y * (tileset.calcedTileHeight + tileset.tileMargin* 2) + tileset.tileMargin;
 	}
 
 	/**

@@ -118,8 +118,8 @@ public class TilemapLayer : MonoBehaviour {
 	public void GenerateMesh () {
 		// Chunk counts round up, e.g. a 50-wide map with 16-wide chunks gives 4 chunks, the last
 		// covering x 48..63.
-		numChunksW = (int)Mathf.Ceil((float)mapWidth / (float)tilemap.chunkWidth);
-		numChunksH = (int)Mathf.Ceil((float)mapHeight / (float)tilemap.chunkHeight);
+		numChunksW = (int)Mathf.Ceil((float)mapWidth / tilemap.chunkWidth);
+		numChunksH = (int)Mathf.Ceil((float)mapHeight / tilemap.chunkHeight);
 
 		chunks = new Chunk[numChunksW * numChunksH];
 

@@ -63,8 +63,8 @@ public class Tileset : MonoBehaviour {
 		originalTexture = texture;
 
 		// Create tiles from texture
-		for (int y = 0; y < Mathf.Floor((float)(texture.height / calcedTileHeight)); y++) {
-			for (int x = 0; x < Mathf.Floor((float)(texture.width / calcedTileWidth)); x++) {
+		for (int y = 0; y < Mathf.Floor(texture.height / calcedTileHeight); y++) {
+			for (int x = 0; x < Mathf.Floor(texture.width / calcedTileWidth); x++) {
 				tiles.Add(new Tile(this, x, y));
 			}
 		}

@@ -366,27 +366,27 @@ public class WormBoss : MonoBehaviour {
 				// Each offset spaces the next segment along the circle by its arc length divided
 				// by radius. The sign of direction sets which way the body trails behind the
 				// drill.
-				float headOffset = frontDrillOffset + 1/ (float)radius * (float)direction;
-				float part1Offset = headOffset + 0.6f/ (float)radius * (float)direction;
-				float part2Offset = part1Offset + 1.3f/ (float)radius * (float)direction;
-				float part3Offset = part2Offset + 1.3f/ (float)radius * (float)direction;
-				float part4Offset = part3Offset + 1.3f/ (float)radius * (float)direction;
-				float part5Offset = part4Offset + 1.3f/ (float)radius * (float)direction;
-				float backDrillOffset = part5Offset + 1.3f/ (float)radius * (float)direction;
+				float headOffset = frontDrillOffset + 1/ radius * direction;
+				float part1Offset = headOffset + 0.6f/ radius * direction;
+				float part2Offset = part1Offset + 1.3f/ radius * direction;
+				float part3Offset = part2Offset + 1.3f/ radius * direction;
+				float part4Offset = part3Offset + 1.3f/ radius * direction;
+				float part5Offset = part4Offset + 1.3f/ radius * direction;
+				float backDrillOffset = part5Offset + 1.3f/ radius * direction;
 				float phase2 = phase;
 				if (direction == 1) {
 					// For direction 1 the phase is mirrored, so the worm sweeps the circle the
 					// other way.
 					phase2 = 1 - phase2;
 				}
-				Vector3 frontDrill2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + frontDrillOffset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + frontDrillOffset) * (float)radius, 0.01f);
-				Vector3 head2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + headOffset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + headOffset) * (float)radius, 0);
-				Vector3 part1_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part1Offset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + part1Offset) * (float)radius, 0.01f);
-				Vector3 part2_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part2Offset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + part2Offset) * (float)radius, 0.02f);
-				Vector3 part3_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part3Offset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + part3Offset) * (float)radius, 0.03f);
-				Vector3 part4_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part4Offset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + part4Offset) * (float)radius, 0.04f);
-				Vector3 part5_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part5Offset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + part5Offset) * (float)radius, 0.05f);
-				Vector3 backDrill2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + backDrillOffset) * (float)radius, Mathf.Sin(phase2 * Mathf.PI + backDrillOffset) * (float)radius, 0.06f);
+				Vector3 frontDrill2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + frontDrillOffset) * radius, Mathf.Sin(phase2 * Mathf.PI + frontDrillOffset) * radius, 0.01f);
+				Vector3 head2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + headOffset) * radius, Mathf.Sin(phase2 * Mathf.PI + headOffset) * radius, 0);
+				Vector3 part1_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part1Offset) * radius, Mathf.Sin(phase2 * Mathf.PI + part1Offset) * radius, 0.01f);
+				Vector3 part2_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part2Offset) * radius, Mathf.Sin(phase2 * Mathf.PI + part2Offset) * radius, 0.02f);
+				Vector3 part3_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part3Offset) * radius, Mathf.Sin(phase2 * Mathf.PI + part3Offset) * radius, 0.03f);
+				Vector3 part4_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part4Offset) * radius, Mathf.Sin(phase2 * Mathf.PI + part4Offset) * radius, 0.04f);
+				Vector3 part5_2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + part5Offset) * radius, Mathf.Sin(phase2 * Mathf.PI + part5Offset) * radius, 0.05f);
+				Vector3 backDrill2 = new Vector3(Mathf.Cos(phase2 * Mathf.PI + backDrillOffset) * radius, Mathf.Sin(phase2 * Mathf.PI + backDrillOffset) * radius, 0.06f);
 				
 				frontDrill.transform.localPosition = (center + frontDrill2);
 				head.transform.localPosition = (center + head2);
@@ -399,7 +399,7 @@ public class WormBoss : MonoBehaviour {
 				
 				// A quarter turn makes each sprite point along the circle's tangent instead of
 				// along the radius. It flips sign with direction.
-				float offset = -1* (float)Mathf.PI / 2;
+				float offset = -1* Mathf.PI / 2;
 
 				if (direction == 1) {
 					offset *= -1;

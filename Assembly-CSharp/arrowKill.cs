@@ -11,7 +11,7 @@ public class arrowKill : MonoBehaviour
 	{
 		// Removes this object once the parent's EndCannonController is aiming. It needs a parent
 		// with that component.
-		if (((EndCannonController)((Transform)transform.parent).GetComponent(typeof(EndCannonController))).aiming == true)
+		if (((EndCannonController)transform.parent.GetComponent(typeof(EndCannonController))).aiming == true)
 			Destroy(gameObject);
 
 	}

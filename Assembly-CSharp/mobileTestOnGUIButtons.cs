@@ -41,7 +41,7 @@ public class mobileTestOnGUIButtons : MonoBehaviour
 		totalScoreStyle.normal.textColor = Color.black;
 		// Centred horizontally and 25 pixels from the top; the label text is empty, so nothing
 		// shows.
-		GUI.Label(new Rect(((int)Screen.width) / 2, 25, 100, 30), string.Empty, totalScoreStyle);
+		GUI.Label(new Rect(Screen.width / 2, 25, 100, 30), string.Empty, totalScoreStyle);
 
 	}
 }
