@@ -202,8 +202,6 @@ public class AirshipBoss : MonoBehaviour {
 					}
 					
 					if (shooting) {
-						// Unused: the direction below is computed from laserRadius directly.
-						float radius = laserRadius * -direction;
 						// laserRadius is degrees below horizontal; 45 gives a direction of
 						// (0.707*direction, -0.707).
 						Vector3 laserDirection = new Vector3(direction * Mathf.Cos(laserRadius / 180 * 3.14159f), -Mathf.Sin(laserRadius / 180 * 3.14159f), 0);
@@ -342,8 +340,6 @@ public class AirshipBoss : MonoBehaviour {
 			if (active == false && nextTarget == Vector3.zero) {
 				nextTarget = spawnPoint + new Vector3(-10, 0, 0);
 			}
-			
-			Vector3 lastVelocity = velocity;
 			
 			if (dying == false) {
 				// Steers toward the target at 5 units/s² on x and z and 3 on y, capped at 10 per

@@ -125,7 +125,7 @@ public class HighscoreScreen : MonoBehaviour {
 	/// </summary>
 	protected string addPoints(int num) {
 		int i=0;
-		string shown = (num.ToString())+"";
+		string shown = num.ToString();
 		string s="";
 		
 		for (i=0;i<shown.Length;i++) {
@@ -196,7 +196,7 @@ public class HighscoreScreen : MonoBehaviour {
 			} else {
 				bananaCount.text = SaveManager.bananas[selected]+"/99";
 				coinCount.text = SaveManager.coins[selected]+"/3";
-				score.text = addPoints(SaveManager.scores[selected])+"";
+				score.text = addPoints(SaveManager.scores[selected]);
 
 				// Per-level time is minutes:seconds with no hours, so 125 seconds shows "2:05".
 				string s = (SaveManager.time[selected]%60)+"";

@@ -28,13 +28,12 @@ public void Start(){
 }
 
 public void LateUpdate () {
-	bool orthographic = true;
 	// The controller is looked up lazily each frame until found, so the target may gain the
 	// component later.
 	if(controller == null)
 		controller = target.GetComponent<CharController>();
 	// In perspective mode the same size value drives the field of view, e.g. 4 becomes 40 degrees.
-	if (camera.isOrthoGraphic == orthographic)
+	if (camera.isOrthoGraphic)
 		camera.orthographicSize = projectionSize;
 	else
 		camera.fieldOfView = projectionSize*10;
@@ -54,13 +53,12 @@ public void LateUpdate () {
 
 public void FixedUpdate()
 {
-	bool orthographic = true;
 	if(controller == null)
 		controller = target.GetComponent<CharController>();
 	if(controller == null)
 		return;
 
-	if(camera.isOrthoGraphic == orthographic){
+	if(camera.isOrthoGraphic){
 		if(Mathf.Abs(controller.lastVelocity.x) > 0.1f){
 			// While moving faster than 0.1 the view widens by a fraction of its current size each
 			// step, so growth is proportional; shrinking runs at half that rate.

@@ -15,26 +15,22 @@ public class KG_JJ_AirStream : MonoBehaviour {
 		// gravity off.
 		if(hit.gameObject.tag == "Player" && other.GetComponent<KG_2DCharController>().powerUpMode == 4){
 			if(force.x != 0){
-				float xx = force.x;
 				// A non-zero force component replaces that velocity axis outright instead of
 				// adding to it.
-				other.rigidbody.velocity = new Vector3(xx, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
+				other.rigidbody.velocity = new Vector3(force.x, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
 
 				if(force.y == 0){
 					// Dividing by Time.time*1000 damps the other axis toward zero, and more
 					// strongly later in the level: at 5 s the speed is divided by 5000.
-					float yy = other.rigidbody.velocity.y / (Time.time*1000);
-					other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, yy, other.rigidbody.velocity.z);
+					other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, other.rigidbody.velocity.y / (Time.time*1000), other.rigidbody.velocity.z);
 				}
 			}
 
 			if(force.y != 0){
-				float yy = force.y;
-				other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, yy, other.rigidbody.velocity.z);
+				other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, force.y, other.rigidbody.velocity.z);
 
 				if(force.x == 0){
-					float xx = other.rigidbody.velocity.x / (Time.time*1000);
-					other.rigidbody.velocity = new Vector3(xx, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
+					other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x / (Time.time*1000), other.rigidbody.velocity.y, other.rigidbody.velocity.z);
 				}
 			}
 		}
@@ -45,10 +41,8 @@ public class KG_JJ_AirStream : MonoBehaviour {
 		// On leaving the current the player is set drifting left at 2 with no vertical speed, so
 		// it does not keep the stream's push.
 		if(hit.gameObject.tag == "Player" && other.GetComponent<KG_2DCharController>().powerUpMode == 4){
-			float xx = -2;
-			other.rigidbody.velocity = new Vector3(xx, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
-			float yy = 0;
-			other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, yy, other.rigidbody.velocity.z);
+			other.rigidbody.velocity = new Vector3(-2, other.rigidbody.velocity.y, other.rigidbody.velocity.z);
+			other.rigidbody.velocity = new Vector3(other.rigidbody.velocity.x, 0, other.rigidbody.velocity.z);
 		}
 	}
 }

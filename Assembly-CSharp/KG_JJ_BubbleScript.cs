@@ -18,15 +18,12 @@ public class KG_JJ_BubbleScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float px = player.position.x;
-		transform.position = new Vector3(px, transform.position.y, transform.position.z);
+		transform.position = new Vector3(player.position.x, transform.position.y, transform.position.z);
 		
-		float py = player.position.y;
-		transform.position = new Vector3(transform.position.x, py, transform.position.z);
+		transform.position = new Vector3(transform.position.x, player.position.y, transform.position.z);
 
 		// Sits 0.2 in front of the player on z so the bubble draws over the sprite.
-		float pz = player.position.z-0.2f;
-		transform.position = new Vector3(transform.position.x, transform.position.y, pz);
+		transform.position = new Vector3(transform.position.x, transform.position.y, player.position.z-0.2f);
 
 		// The bubble stays only while powerUpMode is 4; any other mode destroys it.
 		if(player.GetComponent<KG_2DCharController>().powerUpMode != 4)
@@ -34,10 +31,8 @@ public class KG_JJ_BubbleScript : MonoBehaviour {
 
 		// Width swings between 1 and 1.2 and height between 1 and 1.12 at different rates, so the
 		// bubble wobbles.
-		float sx = 1+Mathf.PingPong(Time.time*0.8f, 0.2f);
-		transform.localScale = new Vector3(sx, transform.localScale.y, transform.localScale.z);
+		transform.localScale = new Vector3(1+Mathf.PingPong(Time.time*0.8f, 0.2f), transform.localScale.y, transform.localScale.z);
 
-		float sy = 1+Mathf.PingPong(Time.time*0.4f, 0.12f);
-		transform.localScale = new Vector3(transform.localScale.x, sy, transform.localScale.z);
+		transform.localScale = new Vector3(transform.localScale.x, 1+Mathf.PingPong(Time.time*0.4f, 0.12f), transform.localScale.z);
 	}
 }

@@ -22,7 +22,6 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		bool isAlive = true;
 		KG_2DCharController charScript = (KG_2DCharController)GetComponent(typeof(KG_2DCharController));
 		SpriteAnimator animator = (SpriteAnimator)GetComponentInChildren(typeof(SpriteAnimator));
 
@@ -37,12 +36,12 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 			if (animator.currentAnimation.name != special)
 				animator.playAnimation("special", 400);
 		}
-		else if (animator.currentAnimation.name != death && !((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive && !((Collider)GetComponent(typeof(Collider))).enabled && sheetChange)
+		else if (animator.currentAnimation.name != death && !charScript.alive && !((Collider)GetComponent(typeof(Collider))).enabled && sheetChange)
 		{
 			Debug.Log("death");
 			animator.playAnimation("death", 400);
 		}
-		else if (((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive && animator.currentAnimation.name == death && ((Collider)GetComponent(typeof(Collider))).enabled == isAlive && !sheetChange)
+		else if (charScript.alive && animator.currentAnimation.name == death && ((Collider)GetComponent(typeof(Collider))).enabled && !sheetChange)
 		{
 			if (animator.currentAnimation.name != respawn)
 			{
@@ -50,9 +49,9 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 				animator.playAnimation("respawn", 400);
 			}
 			if (charScript.grounded)
-				((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive = true;
+				charScript.alive = true;
 		}
-		else if (action && !sheetChange && ((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive)
+		else if (action && !sheetChange && charScript.alive)
 		{
 			if (charScript.moveRight)
 				((Sprite)animator.GetComponent(typeof(Sprite))).flipHorizontal = false;
@@ -68,7 +67,7 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 			if (animator.endReached)
 				action = false;
 		}
-		else if (action2 && !sheetChange && ((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive)
+		else if (action2 && !sheetChange && charScript.alive)
 		{
 			if (charScript.moveRight)
 				((Sprite)animator.GetComponent(typeof(Sprite))).flipHorizontal = false;
@@ -79,7 +78,7 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 			if (animator.currentAnimation.name != special)
 				animator.playAnimation("special", 400);
 		}
-		else if (((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive && !sheetChange)
+		else if (charScript.alive && !sheetChange)
 		{
 
 			// Walk needs horizontal speed above 0.1 while grounded, and the sprite faces the
@@ -101,7 +100,7 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 			if ( ((Rigidbody)GetComponent(typeof(Rigidbody))).velocity.x > -0.1f)
 			if (  ((Rigidbody)GetComponent(typeof(Rigidbody))).velocity.y < 0.01f)
 			if (  ((Rigidbody)GetComponent(typeof(Rigidbody))).velocity.y > -0.01f)
-			if (animator.currentAnimation.name != idle && charScript.grounded && ((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive)
+			if (animator.currentAnimation.name != idle && charScript.grounded && charScript.alive)
 
 					animator.playAnimation	 ("idle", 2000);
 
@@ -135,7 +134,7 @@ public class KG_JJ_PlayerAnimationsHandler : MonoBehaviour
 
 		// After a sheet change on a living character, idle is forced and the flag cleared, so this
 		// runs after the chain above.
-		if (sheetChange == isAlive && ((KG_2DCharController)GetComponent(typeof(KG_2DCharController))).alive == isAlive)
+		if (sheetChange && charScript.alive)
 		{
 			animator.playAnimation("idle", 2000);
 			sheetChange = false;

@@ -90,8 +90,7 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 				{
 					rigidbody.useGravity = false;
 					// Holds a fixed slow descent of glideForce in place of gravity.
-					float yy = -glideForce;
-					rigidbody.velocity = new Vector3(rigidbody.velocity.x, yy, rigidbody.velocity.z);
+					rigidbody.velocity = new Vector3(rigidbody.velocity.x, -glideForce, rigidbody.velocity.z);
 				}
 				// Returns here so gravity is not switched back on below while gliding.
 				return;
@@ -128,7 +127,7 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 
 	public void BubbleMode(){
 		// Bubble spawned 0.2 in front of the player, matching the offset the bubble keeps later.
-		Transform bl = (Transform)Instantiate(bubble, new Vector3(transform.position.x, transform.position.y, transform.position.z-0.2f), Quaternion.identity);
+		Instantiate(bubble, new Vector3(transform.position.x, transform.position.y, transform.position.z-0.2f), Quaternion.identity);
 		rigidbody.useGravity = false;
 		GetComponent<KG_JJ_PlayerAnimationsHandler>().action3 = true;
 	}

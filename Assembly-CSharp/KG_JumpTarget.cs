@@ -20,8 +20,7 @@ public class KG_JumpTarget : MonoBehaviour {
 		if(editing){
 			// The parent must carry KG_JJ_JumpPad; with no targetLayer the z stays as it is.
 			if(transform.parent.GetComponent<KG_JJ_JumpPad>().targetLayer != null){
-				float zz = transform.parent.GetComponent<KG_JJ_JumpPad>().targetLayer.position.z;
-				transform.position = new Vector3(transform.position.x, transform.position.y, zz);
+				transform.position = new Vector3(transform.position.x, transform.position.y, transform.parent.GetComponent<KG_JJ_JumpPad>().targetLayer.position.z);
 			}
 		}
 	}

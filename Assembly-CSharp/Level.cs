@@ -49,7 +49,6 @@ public class Level : MonoBehaviour {
 			        i--;
 			        continue;
 			    }
-				Tilemap tilemap = layers[i].GetComponent<Tilemap>();
 				// z is a percentage of depth: z=50 with depth 20 gives 10.
 				Vector3 position = new Vector3(0, 0, (layers[i].z/100.0f) * depth);
 				if(depthSnap > 0) {
