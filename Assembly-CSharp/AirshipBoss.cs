@@ -44,7 +44,7 @@ public class AirshipBoss : MonoBehaviour {
 	protected float waitTime = 1.6f;
 	protected float laserTimer;
 	protected float laserTime = 3.25f;
-	protected float laserRadius;
+	protected float laserAngle;
 	protected bool waiting;
 	protected bool shooting;
 	
@@ -202,9 +202,9 @@ public class AirshipBoss : MonoBehaviour {
 					}
 					
 					if (shooting) {
-						// laserRadius is degrees below horizontal; 45 gives a direction of
+						// laserAngle is degrees below horizontal; 45 gives a direction of
 						// (0.707*direction, -0.707).
-						Vector3 laserDirection = new Vector3(direction * Mathf.Cos(laserRadius / 180 * 3.14159f), -Mathf.Sin(laserRadius / 180 * 3.14159f), 0);
+						Vector3 laserDirection = new Vector3(direction * Mathf.Cos(laserAngle / 180 * 3.14159f), -Mathf.Sin(laserAngle / 180 * 3.14159f), 0);
 						Debug.DrawLine(gun.transform.position, gun.transform.position + laserDirection * 10);
 						RaycastHit hit;
 						if (Physics.Raycast(gun.transform.position, laserDirection, out hit, 20))
@@ -240,16 +240,16 @@ public class AirshipBoss : MonoBehaviour {
 						if (laserPhase == 0) {
 							// Sweeps from 0 to 45 degrees and back at 50 degrees per second, about
 							// 0.9 s each way.
-							laserRadius += 50 * Time.deltaTime;
-							if (laserRadius > 45) {
-								laserRadius = 45;
+							laserAngle += 50 * Time.deltaTime;
+							if (laserAngle > 45) {
+								laserAngle = 45;
 								laserPhase = 1;
 							}
 						}
 						else if (laserPhase == 1) {
-							laserRadius -= 50 * Time.deltaTime;
-							if (laserRadius < 0) {
-								laserRadius = 0;
+							laserAngle -= 50 * Time.deltaTime;
+							if (laserAngle < 0) {
+								laserAngle = 0;
 								laserPhase = 0;
 							}
 						}
@@ -308,8 +308,8 @@ public class AirshipBoss : MonoBehaviour {
 			}
 			else
 			{
-				// While dying the ship keeps spinning, since nothing clamps laserRadius now.
-				laserRadius += 50 * Time.deltaTime;
+				// While dying the ship keeps spinning, since nothing clamps laserAngle now.
+				laserAngle += 50 * Time.deltaTime;
 			}
 			
 			
@@ -326,12 +326,12 @@ public class AirshipBoss : MonoBehaviour {
 			
 			// The hull tilts one third of the beam angle and the gun two thirds, which adds up to
 			// the full sweep.
-			float tilt = laserRadius * -direction / 3;
+			float tilt = laserAngle * -direction / 3;
 			
 			transform.localRotation = Quaternion.AngleAxis(tilt, new Vector3(0,0,1));
 			
 			if (dying == false) {
-				gun.transform.localRotation = Quaternion.AngleAxis(laserRadius * -direction / 3 * 2, new Vector3(0,0,1));
+				gun.transform.localRotation = Quaternion.AngleAxis(laserAngle * -direction / 3 * 2, new Vector3(0,0,1));
 			}
 			
 			

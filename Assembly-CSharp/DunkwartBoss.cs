@@ -33,7 +33,7 @@ public class DunkwartBoss : MonoBehaviour {
 	protected float laserChargeTimer, laserChargeTime = 1.6f;
 	protected bool charging;
 	protected float laserTimer, laserTime = 3.7f;
-	protected float laserRadius; // current firing angle of the laser.
+	protected float laserAngle; // current firing angle of the laser.
 	protected bool waiting; // Waiting for tell laser...
 	protected bool shooting; // Shooting that beeem...
 	protected Vector3 laserBeamPosition; // where the laser beam is.
@@ -188,37 +188,37 @@ public class DunkwartBoss : MonoBehaviour {
 						new Vector3(0f, distance, 0f); // transform position with movement!
 					
 					// calculate when Dunkwart is supposed to turn around for laser firing...
-					float laserRadiusTest = Mathf.Atan2(player.transform.position.y - 
+					float targetAngle = Mathf.Atan2(player.transform.position.y - 
 						(body.transform.position.y),
 							player.transform.position.x - 
 								(body.transform.position.x));
 					// Keeps the target angle at or below zero so it never wraps across PI. Without
 					// this the body would swing the long way round when the player crosses the
 					// left side.
-					if(laserRadiusTest > 0f){
-						laserRadiusTest -= 2f * Mathf.PI;
+					if(targetAngle > 0f){
+						targetAngle -= 2f * Mathf.PI;
 					}
 					// Offsets the target by 2.75 rad. Example: with the player straight below,
 					// Atan2 gives -PI/2, so the target is about 1.18.
-					laserRadiusTest += (2.75f);
+					targetAngle += (2.75f);
 					
 					// Turns at 0.2 rad per second, clamped so the angle lands exactly on the
 					// target. This slow turn is what gives the player time to dodge the beam.
-					if(laserRadius < laserRadiusTest){ // slow turn-around if not there
-						laserRadius += 0.2f * Time.deltaTime;
-						if(laserRadius >= laserRadiusTest){
-							laserRadius = laserRadiusTest;
+					if(laserAngle < targetAngle){ // slow turn-around if not there
+						laserAngle += 0.2f * Time.deltaTime;
+						if(laserAngle >= targetAngle){
+							laserAngle = targetAngle;
 						}
 					}
-					if(laserRadius > laserRadiusTest){ // same thing but other direction
-						laserRadius -= 0.2f * Time.deltaTime;
-						if(laserRadius <= laserRadiusTest){
-							laserRadius = laserRadiusTest;
+					if(laserAngle > targetAngle){ // same thing but other direction
+						laserAngle -= 0.2f * Time.deltaTime;
+						if(laserAngle <= targetAngle){
+							laserAngle = targetAngle;
 						}
 					}
 					
 					// Converts radians to degrees for AngleAxis around Z.
-					body.transform.localRotation = Quaternion.AngleAxis(laserRadius/Mathf.PI * 180f,
+					body.transform.localRotation = Quaternion.AngleAxis(laserAngle/Mathf.PI * 180f,
 						new Vector3(0f, 0f, 1f));
 					
 					// When the player leaves the camera area, the boss is reset to spawn with its beam
@@ -240,7 +240,7 @@ public class DunkwartBoss : MonoBehaviour {
 						// Beam direction is derived from the body angle through a fixed 2.65
 						// offset. The Y component is negated, so this must change together with
 						// the 2.75 offset above.
-						float laserDirection = 2.65f - laserRadius;
+						float laserDirection = 2.65f - laserAngle;
 						Vector3 laserDirectionVector = new Vector3(Mathf.Cos(laserDirection),
 							-Mathf.Sin(laserDirection), 0f);
 						

@@ -22,7 +22,7 @@ public void Awake () {
 }
 
 public void LateUpdate () {
-	SpriteAnimator spSprite = this.GetComponentInChildren<SpriteAnimator>();
+	SpriteAnimator padAnimator = this.GetComponentInChildren<SpriteAnimator>();
 	// A 1.2-unit diagonal ray from half a unit left of the pad, masked to the player layer only,
 	// detects contact.
 	contact = Physics.Raycast (new Vector3(transform.position.x - 0.5f, transform.position.y, transform.position.z), new Vector3(1,1,0), 1.2f, 1 << (playerLayer));
@@ -44,7 +44,7 @@ public void LateUpdate () {
 			player.rigidbody.velocity = (new Vector3(xForce, yForce, player.rigidbody.velocity.z));
 			// After launch the character steers toward the target layer's depth.
 			player.GetComponent<KG_2DCharController>().zAim = zLayer;
-			spSprite.playAnimation("jumppad", 250);
+			padAnimator.playAnimation("jumppad", 250);
 		}
 	}
 }

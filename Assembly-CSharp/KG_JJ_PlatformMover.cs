@@ -10,7 +10,7 @@ public class KG_JJ_PlatformMover : MonoBehaviour
 	public float yMinus;
 	public float speed = 10;
 
-	float temp;
+	float flipTimer;
 
 	bool right = true;
 	bool left;
@@ -48,17 +48,17 @@ public class KG_JJ_PlatformMover : MonoBehaviour
 	{
 		if (((Sprite)(GetComponent(typeof(Sprite)))) != null)
 		{
-			temp += Time.deltaTime;
+			flipTimer += Time.deltaTime;
 			// Swaps sprite tiles 6 and 7 about every 0.03 seconds of accumulated time, as a
 			// two-frame flip.
-			if (temp > 0.03f)
+			if (flipTimer > 0.03f)
 			{
 				if (((Sprite)(GetComponent(typeof(Sprite)))).tile == 6)
 					((Sprite)(GetComponent(typeof(Sprite)))).tile = 7;
 				else
 					((Sprite)(GetComponent(typeof(Sprite)))).tile = 6;
 
-				temp = 0;
+				flipTimer = 0;
 			}
 		}
 

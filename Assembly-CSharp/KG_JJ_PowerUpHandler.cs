@@ -15,7 +15,7 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 	public float glideForce = 1.5f;
 	
 	public float invulnerableTime = 10;
-	bool invPing = false;
+	bool invulnerableGranted = false;
 
 	private float stdJump;
 	public float bootJump = 1.4f;
@@ -40,11 +40,10 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 			// Every mode but 3 resets the effects the Invulnerable coroutine applied.
 			particleSystem.Stop();
 
-			// invPing marks that invulnerability was granted by this handler, so it only clears
-			// that one.
-			if(invPing){
+			// Only invulnerability granted by this handler is cleared here.
+			if(invulnerableGranted){
 				GetComponent<KG_2DCharController>().invulnerable = false;
-				invPing = false;
+				invulnerableGranted = false;
 			}
 
 			if(GetComponent<KG_2DCharController>().powerUpMode != 4){
@@ -115,7 +114,7 @@ public class KG_JJ_PowerUpHandler : MonoBehaviour {
 		GetComponent<KG_2DCharController>().jumpForce = GetComponent<KG_2DCharController>().jumpForce*1.1f;
 		GetComponent<KG_2DCharController>().invulnerable = true;
 		particleSystem.Play();
-		invPing = true;
+		invulnerableGranted = true;
 
 		yield return new WaitForSeconds(invulnerableTime);
 

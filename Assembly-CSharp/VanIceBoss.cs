@@ -43,8 +43,8 @@ public class VanIceBoss : MonoBehaviour
 		{
 			return;
 		}
-		CharController component = this.player.GetComponent<CharController>();
-		component.velocity.y = 6f;
+		CharController controller = this.player.GetComponent<CharController>();
+		controller.velocity.y = 6f;
 		// Random.value is in [0,1], so the count is (int)(5..15): between 5 and 15 parts.
 		for (int i = 0, count = (int)((UnityEngine.Random.value + 0.5f) * 10f); i < count; i++)
 		{
@@ -184,23 +184,23 @@ public class VanIceBoss : MonoBehaviour
 					if (this.shooting)
 					{
 						// Ping-pongs the gun angle between -25 and +25 degrees at 50 degrees per
-						// second, so one full sweep takes 2 s. laserRadius carries over between
+						// second, so one full sweep takes 2 s. laserAngle carries over between
 						// attacks.
 						if (this.laserPhase == 0)
 						{
-							this.laserRadius += 50f * Time.deltaTime;
-							if (this.laserRadius > 25f)
+							this.laserAngle += 50f * Time.deltaTime;
+							if (this.laserAngle > 25f)
 							{
-								this.laserRadius = 25f;
+								this.laserAngle = 25f;
 								this.laserPhase = 1;
 							}
 						}
 						else if (this.laserPhase == 1)
 						{
-							this.laserRadius -= 50f * Time.deltaTime;
-							if (this.laserRadius < -25f)
+							this.laserAngle -= 50f * Time.deltaTime;
+							if (this.laserAngle < -25f)
 							{
-								this.laserRadius = -25f;
+								this.laserAngle = -25f;
 								this.laserPhase = 0;
 							}
 						}
@@ -252,10 +252,10 @@ public class VanIceBoss : MonoBehaviour
 				}
 			}
 			// Tilt leans the body against the sweep angle, a third of it in degrees.
-			float tilt = this.laserRadius * -this.direction / 3f;
+			float tilt = this.laserAngle * -this.direction / 3f;
 			if (!this.dying)
 			{
-				this.gun.transform.localRotation = Quaternion.AngleAxis(this.laserRadius, new Vector3(0f, 0f, 1f));
+				this.gun.transform.localRotation = Quaternion.AngleAxis(this.laserAngle, new Vector3(0f, 0f, 1f));
 				this.gun.transform.localPosition = new Vector3(this.gunPosition.x * -this.direction, this.gunPosition.y, this.gunPosition.z);
 			}
 			// A zero target means none has been chosen yet since spawn, so an idle boss picks one
@@ -536,7 +536,7 @@ public class VanIceBoss : MonoBehaviour
 
 	protected float laserTime = 3.5f;
 
-	protected float laserRadius;
+	protected float laserAngle;
 
 	protected bool waiting;
 
