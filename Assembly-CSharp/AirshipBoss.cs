@@ -204,7 +204,7 @@ public class AirshipBoss : MonoBehaviour {
 					if (shooting) {
 						// laserAngle is degrees below horizontal; 45 gives a direction of
 						// (0.707*direction, -0.707).
-						Vector3 laserDirection = new Vector3(direction * Mathf.Cos(laserAngle / 180 * 3.14159f), -Mathf.Sin(laserAngle / 180 * 3.14159f), 0);
+						Vector3 laserDirection = new Vector3(direction * Mathf.Cos(laserAngle / 180 * Mathf.PI), -Mathf.Sin(laserAngle / 180 * Mathf.PI), 0);
 						Debug.DrawLine(gun.transform.position, gun.transform.position + laserDirection * 10);
 						RaycastHit hit;
 						if (Physics.Raycast(gun.transform.position, laserDirection, out hit, 20))

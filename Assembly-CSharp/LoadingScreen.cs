@@ -213,13 +213,13 @@ public class LoadingScreen : MonoBehaviour {
 
 			// rad is in radians; the spin is negative rad converted to degrees, so it turns
 			// opposite to the ring at one radian per second.
-			hourglass.transform.rotation = Quaternion.AngleAxis(-rad * 180.0f / 3.14159265f, new Vector3 (0.0f,0.0f, 1.0f));
+			hourglass.transform.rotation = Quaternion.AngleAxis(-rad * 180.0f / Mathf.PI, new Vector3 (0.0f,0.0f, 1.0f));
 			hourglass.transform.localPosition = new Vector3(0f, 0f, -1f);
 			hourglass.transform.localScale = new Vector3(scale * 2f, scale * 2f, 1f);
 
 			float rad2 = rad;
 			for (int i = 0; i < bananas.Length; i++) {
-				bananas[i].transform.rotation = Quaternion.AngleAxis(rad2 * 180.0f / 3.14159265f - 90, new Vector3 (0.0f,0.0f, 1.0f));
+				bananas[i].transform.rotation = Quaternion.AngleAxis(rad2 * 180.0f / Mathf.PI - 90, new Vector3 (0.0f,0.0f, 1.0f));
 				bananas[i].transform.localScale = new Vector3(scale * 2f, scale * 2f, 1f);
 				// Radius is size / 3 in integer division, e.g. 1080 gives 360.
 				bananas[i].transform.localPosition = new Vector3(Mathf.Cos(rad2) * (size / 3), Mathf.Sin(rad2) * (size / 3), -1f);

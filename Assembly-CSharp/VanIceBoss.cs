@@ -360,7 +360,7 @@ public class VanIceBoss : MonoBehaviour
 			Vector3 newPosition = base.transform.position + this.velocity * Time.deltaTime;
 			// The engine points against the change in velocity, with +0.6 on y as an upward bias.
 			// When the change is under 0.1 it faces straight up (90°).
-			float targetRotation = Mathf.Atan2(this.velocity.y - previousVelocity.y + 0.6f, previousVelocity.x - this.velocity.x) * 180f / 3.1415927f - tilt;
+			float targetRotation = Mathf.Atan2(this.velocity.y - previousVelocity.y + 0.6f, previousVelocity.x - this.velocity.x) * 180f / Mathf.PI - tilt;
 			if (Vector3.Distance(Vector3.zero, this.velocity - previousVelocity) < 0.1f)
 			{
 				targetRotation = 90f;
