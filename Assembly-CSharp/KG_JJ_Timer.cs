@@ -27,7 +27,7 @@ public class KG_JJ_Timer : MonoBehaviour
 		int seconds = Mathf.FloorToInt(timer - minutes * 60);
 		levelTime = string.Format("{0:00}:{1:00}", minutes, seconds);
 
-		((TextMesh)GetComponent(typeof(TextMesh))).text = string.Empty + levelTime;
+		((TextMesh)GetComponent(typeof(TextMesh))).text = levelTime;
 
 	}
 }

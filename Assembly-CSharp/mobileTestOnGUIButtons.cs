@@ -25,7 +25,7 @@ public class mobileTestOnGUIButtons : MonoBehaviour
 		// start over.
 		if (timeleft <= 0)
 		{
-			fpsText = string.Empty + (accum / frames).ToString("f2");
+			fpsText = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0;
 			frames = 0;
